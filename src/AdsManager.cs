@@ -9,7 +9,7 @@
  */
 using UnityEngine;
 using System;
-using AdsManagerInterface;
+using static AdsManagerInterface;
 using EvtaLio.RageRoad;
 using EvtaLio.Framework;
 

@@ -56,4 +56,29 @@ namespace EvtaLio.RageRoad
             return AbTest.IsOpenNewChapterMode_106();
         }
     }
+
+    public static class AbTest
+    {
+        private const string _label = "ABTest";
+
+        public static string confVersion => GetTypeStr();
+
+        private static ABTestType Group => (ABTestType)PlayerPrefs.GetInt(_label);
+
+        public static string GetTypeStr()
+        {
+            return Group.ToString();
+        }
+
+        public static bool IsOpenNewChapterMode_106()
+        {
+            return Group == ABTestType.B;
+        }
+
+        public static string ChangeGroup()
+        {
+            PlayerPrefs.SetInt(_label, 1 - (int)Group);
+            return GetTypeStr();
+        }
+    }
 }

@@ -78,7 +78,7 @@ namespace EvtaLio.RageRoad
         {
             if (_pauseFrame != null)
             {
-                Stage.inst.PlayOneShotSound(_pauseFrame.btnHome.sound.nativeClip, _pauseFrame.btnHome.soundVolumeScale);
+                FairyGUI.Stage.inst.PlayOneShotSound(_pauseFrame.btnHome.sound.nativeClip, _pauseFrame.btnHome.soundVolumeScale);
             }
         }
     }

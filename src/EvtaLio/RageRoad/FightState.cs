@@ -852,7 +852,7 @@ namespace EvtaLio.RageRoad
                 return;
             }
             var fireDir = ((Vector3)p1) - _data.Hero.Gun.Muzzle.position;
-            float speed0 = BulletTableData.Dic[_data.logicHero.Gun.Data.BulletId].Speed / 50f;
+            float speed0 = (float)BulletTableData.Dic[_data.logicHero.Gun.Data.BulletId].Speed / 50f;
             var speed1 = _data.HeroCar.Controller.NowSpeed();
             var hitTimer = Mathf.Abs(fireDir.z) / (speed0 + speed1);
 
@@ -933,9 +933,9 @@ namespace EvtaLio.RageRoad
         private Vector3 GetBulletAccuracy(LogicGun lGun, Gun gun, int layer)
         {
             var shootCount = lGun.Data.Ammo - lGun.AmmoLeft - 1;
-            float accuracyMax = lGun.Data.Accuracy;
-            float accuracyMin0 = lGun.Data.AccuracyMin [0];
-            float accuracyMin1 = lGun.Data.AccuracyMin [1];
+            float accuracyMax = (float)lGun.Data.Accuracy;
+            float accuracyMin0 = (float)lGun.Data.AccuracyMin [0];
+            float accuracyMin1 = (float)lGun.Data.AccuracyMin [1];
             var point = gun.AccuracyCurve.Evaluate ((float)shootCount);
             var accuraryMin = Mathf.Lerp (accuracyMin1, accuracyMin0, point);
             if (layer == (int)Layer.Enemy_Bullet && RecordMgr.Instance.StageData.NowStageFightCount > 0)
@@ -965,7 +965,7 @@ namespace EvtaLio.RageRoad
                 _data.EData.EnemyMissiles.Add (missile);
                 RefreshAim (true);
             }
-            bullet.Fire (dir.normalized, bulletData.Speed, layer, pos, lGun.Data.Power);
+            bullet.Fire (dir.normalized, (float)bulletData.Speed, layer, pos, lGun.Data.Power);
         }
 
         private Enemy GetEnemy(int uid)

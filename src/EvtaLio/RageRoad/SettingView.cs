@@ -74,7 +74,7 @@ namespace EvtaLio.RageRoad
         {
             if (_settingFrame != null)
             {
-                Stage.inst.PlayOneShotSound(_settingFrame.btnGM.sound.nativeClip, _settingFrame.btnGM.soundVolumeScale);
+                FairyGUI.Stage.inst.PlayOneShotSound(_settingFrame.btnGM.sound.nativeClip, _settingFrame.btnGM.soundVolumeScale);
             }
         }
     }

@@ -6,9 +6,9 @@ using UnityEngine;
 
 namespace EvtaLio.RageRoad
 {
-    public class UIUtils
+    public static class UIUtils
     {
-        public static Vector3 WorldToFairyguiPos(Vector3 worldPos)
+        public static Vector3 WorldToFairyguiPos(this Vector3 worldPos)
         {
             if (Camera.main == null)
             {

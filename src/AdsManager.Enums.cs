@@ -1,0 +1,15 @@
+public partial class AdsManager
+{
+    public enum ENativeType
+    {
+    }
+
+    public enum ECrossType
+    {
+    }
+
+    public enum EBannerType
+    {
+        Bottom,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace EvtaLio.Framework
+{
+    [Flags]
+    public enum DbgMask
+    {
+        Timer = 1,
+        Event = 2,
+    }
+}

@@ -1,0 +1,6 @@
+namespace EvtaLio.Framework
+{
+    public class GameStateConfig
+    {
+    }
+}

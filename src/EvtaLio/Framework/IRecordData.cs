@@ -1,0 +1,7 @@
+namespace EvtaLio.Framework
+{
+    public interface IRecordData
+    {
+        string Label { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace EvtaLio.RageRoad
+{
+    public class ActorBody : MonoBehaviour
+    {
+        public BodyType BodyType;
+        public Actor Actor;
+    }
+}
