@@ -8,6 +8,8 @@ namespace EvtaLio.RageRoad
         protected override void SdkInit()
         {
             UnityEngine.Debug.Log("SDKInit");
+            AdsManager.Init();
+            RenveVanHelperInterface.Init(Common.THIS_APP_ID, Common.PACKAGE_NAME);
         }
 
         protected override void OnLogin(object p1, object p2)

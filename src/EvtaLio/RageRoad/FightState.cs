@@ -1449,6 +1449,10 @@ namespace EvtaLio.RageRoad
             {
                 EventSys.Instance.SendEvent (InputEvent.ClickGm);   
             }
+            if (Input.GetKeyDown (KeyCode.Escape))
+            {
+                EventSys.Instance.SendEvent (ViewEvent.ShowQuitView);
+            }
             EventSys.Instance.SendEvent (LogicEvent.RefreshHeroRot);
         }
 

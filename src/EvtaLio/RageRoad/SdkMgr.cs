@@ -11,7 +11,7 @@ namespace EvtaLio.RageRoad
                 if (_instance==null)
                 {
                     //Android
-                    _instance = new AndroidSdkMgr();
+                    _instance = UnityEngine.Application.isEditor ? (AbsSdkMgr)new EditorSdkMgr() : new AndroidSdkMgr();
                 }
 
                 return _instance;
