@@ -39,9 +39,17 @@ public static class Program
                         Console.WriteLine("no visible object at " + arg);
                         break;
                     }
-                    obj.onTouchBegin.Call();
-                    obj.onTouchEnd.Call();
-                    obj.onClick.Call();
+                    try
+                    {
+                        obj.onTouchBegin.Call();
+                        obj.onTouchEnd.Call();
+                        obj.onClick.Call();
+                    }
+                    catch (Exception e)
+                    {
+                        // As the engine does with an exception in an input callback: log it and go on.
+                        Debug.LogException(e);
+                    }
                     Run(Step);
                     break;
                 case "":
