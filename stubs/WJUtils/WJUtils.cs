@@ -1,4 +1,4 @@
-// Stand-in for the publisher's WJUtils native SDK: ads are ready and shown and closed at once, other services only log.
+// Stand-in for the publisher's WJUtils native SDK: ads are ready and shown and closed at once, other services only log; CallAction_Retstr answers from Answers (empty by default).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,6 +11,7 @@ public static class WJUtils
     }
 
     public static bool AdsReady = true;
+    public static readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
 
     static readonly HashSet<string> _unlocked = new HashSet<string>();
     static bool _adsRemoved, _bannerVisible;
@@ -46,7 +47,7 @@ public static class WJUtils
     public static string CallAction_Retstr(int action, string param)
     {
         Log("CallAction_Retstr", action, param);
-        return "";
+        return Answers.TryGetValue(action, out string s) ? s : "";
     }
 
     public static void ShowAds(string key, char type, int width, int height)

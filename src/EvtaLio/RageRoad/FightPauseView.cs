@@ -39,7 +39,10 @@ namespace EvtaLio.RageRoad
         }
         void HideFightPause(object p1,object p2)
         {
-            EventSys.Instance.SendEvent(InputEvent.FightPauseResume, null, null);
+            if (IsShowing())
+            {
+                EventSys.Instance.SendEvent(InputEvent.FightPauseResume, null, null);
+            }
             ViewSys.Instance.HideView(ViewType.FightPause);
         }
 

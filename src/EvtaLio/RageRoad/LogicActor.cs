@@ -69,7 +69,7 @@ namespace EvtaLio.RageRoad
 
         public virtual void StartFire()
         {
-            if (State == ActorState.Hide || State == ActorState.EnemyWait || State == ActorState.Rest)
+            if (State == ActorState.Hide || State == ActorState.EnemyWait || State == ActorState.Rest || State == ActorState.FirstFire)
             {
                 if (Gun.State == GunState.Normal)
                 {
