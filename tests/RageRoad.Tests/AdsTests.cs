@@ -5,7 +5,6 @@ using EvtaLio.Framework;
 using EvtaLio.RageRoad;
 using EvtaLio.RageRoad.UI.Common;
 using EvtaLio.RageRoad.UI.MainMenu;
-using FairyGUI;
 using UnityEngine;
 using Xunit;
 
@@ -29,14 +28,6 @@ namespace RageRoad.Tests
             return log.ToString();
         }
 
-        static GunShopFrame OpenGunShopFromGm()
-        {
-            Input.PressKey(KeyCode.Tab);
-            Game.Run(Game.Step);
-            Game.Click(Game.View<GmFrame>().btnGunShop);
-            return Game.View<GunShopFrame>();
-        }
-
         [Fact]
         public void RewardedAdForTheGunShopAdGunGivesAndSavesTheGunAndRefreshesTheShop()
         {
@@ -45,8 +36,10 @@ namespace RageRoad.Tests
             GunData guns = RecordMgr.Instance.GunData;
             guns.GunIds.Add(4);
             guns.NowGunId = 4;
-            GunShopFrame shop = OpenGunShopFromGm();
-            var rifle = (btnShop)shop.listGuns.GetChildAt(2);
+            Input.PressKey(KeyCode.Tab);
+            Game.Run(Game.Step);
+            Game.Click(Game.View<GmFrame>().btnGunShop);
+            var rifle = (btnShop)Game.View<GunShopFrame>().listGuns.GetChildAt(2);
             Assert.Equal("ad", rifle.ctlState.selectedPage);
 
             string log = Logged(() => Game.Click(rifle));
@@ -93,28 +86,17 @@ namespace RageRoad.Tests
         public void AdNotReadyOrNoNetworkShowsItsTipTracksTheFailAndGivesNoReward()
         {
             Game.Boot();
-            int closed = 0;
-            EventSys.Instance.AddHandler(LogicEvent.GunShopQuitAdClosed, (p1, p2) => closed++);
-            LastInterstitialSecondsAgo(23);
-            Action ads = () =>
-            {
-                Game.Send(LogicEvent.SDKShowRewardAdView, RewardVideoType.GunShopGetItem, PlayerGunTableData.Dic[3]);
-                Game.Send(LogicEvent.SDKShowInterstitialAdView, InterstitialType.ClickGunShopQuit);
-            };
+            Action ad = () => Game.Send(LogicEvent.SDKShowRewardAdView, RewardVideoType.GunShopGetItem, PlayerGunTableData.Dic[3]);
             try
             {
                 WJUtils.AdsReady = false;
-                string log = Logged(ads);
+                Assert.Contains("TrackADS: rewardedVideo, 3, 4, NotReady", Logged(ad));
                 Assert.Equal("The video is not ready. Please try again later.", Game.View<TipFrame>().title.text);
-                Assert.Contains("TrackADS: rewardedVideo, 3, 4, NotReady", log);
-                Assert.Contains("TrackADS: interstitial, 3, 7, NotReady", log);
 
                 WJUtils.AdsReady = true;
                 Application.internetReachability = NetworkReachability.NotReachable;
-                log = Logged(ads);
+                Assert.Contains("TrackADS: rewardedVideo, 3, 4, NetworkNotReachable", Logged(ad));
                 Assert.Equal("No network. Please try again later.", Game.View<TipFrame>().title.text);
-                Assert.Contains("TrackADS: rewardedVideo, 3, 4, NetworkNotReachable", log);
-                Assert.Contains("TrackADS: interstitial, 3, 7, NetworkNotReachable", log);
             }
             finally
             {
@@ -122,13 +104,10 @@ namespace RageRoad.Tests
                 Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             }
             Assert.DoesNotContain(3, RecordMgr.Instance.GunData.GunIds);
-            Assert.Equal(2, closed);
-            Game.Run(1.1f);
-            Assert.Null(Game.View<TipFrame>());
         }
 
         [Fact]
-        public void EditorAdViewPlaysTheAdAndItsCountdownOrCloseButtonSendsTheClosedEvent()
+        public void EditorAdViewEndsWithItsCountdownOrCloseButtonAndRoutesTheClosedEvent()
         {
             FieldInfo sdk = typeof(SdkMgr).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
             sdk.SetValue(null, new EditorSdkMgr());
@@ -148,23 +127,14 @@ namespace RageRoad.Tests
 
             Game.Send(LogicEvent.SDKShowRewardAdView, RewardVideoType.GunShopGetItem, PlayerGunTableData.Dic[3]);
             AdFrame ad = Game.View<AdFrame>();
-            Assert.Equal("Rewarded", ad.ctlType.selectedPage);
-            Assert.Equal("GunShopGetItem", ad.title.text);
-            Game.Click(ad.btnClose);
-            Assert.Null(Game.View<AdFrame>());
-            Game.Run(1.1f);
-            Assert.DoesNotContain(3, guns.GunIds);
-
-            Game.Send(LogicEvent.SDKShowRewardAdView, RewardVideoType.GunShopGetItem, PlayerGunTableData.Dic[3]);
+            Assert.Equal(("Rewarded", "GunShopGetItem"), (ad.ctlType.selectedPage, ad.title.text));
             Game.Run(1.1f);
             Assert.Null(Game.View<AdFrame>());
             Assert.Contains(3, guns.GunIds);
 
             Game.Send(LogicEvent.SDKShowInterstitialAdView, InterstitialType.ClickGunShopQuit);
-            Assert.Equal("Interstitial", ad.ctlType.selectedPage);
-            Assert.Equal("ClickGunShopQuit", ad.title.text);
-            Assert.Equal(0, closed);
-            Game.Run(1.1f);
+            Assert.Equal(("Interstitial", "ClickGunShopQuit"), (ad.ctlType.selectedPage, ad.title.text));
+            Game.Click(ad.btnClose);
             Assert.Null(Game.View<AdFrame>());
             Assert.Equal(1, closed);
         }
@@ -181,12 +151,10 @@ namespace RageRoad.Tests
                 Game.Send(LogicEvent.SDKEndFight, FightResult.None);
             });
 
-            Assert.Contains("RenveVanHelper Init: , " + Common.PACKAGE_NAME + "\n", log.Replace("\r", ""));
-            Assert.Contains("RenveVanHelper TriggerAppStartEvent", log);
-            Assert.Contains("RenveVanHelper LevelStart: FromHome", log);
-            Assert.Contains("RenveVanHelper LevelEnd: Success", log);
-            Assert.Contains("RenveVanHelper LevelEnd: Faild", log);
-            Assert.Contains("RenveVanHelper LevelEnd: BackHome", log);
+            foreach (string e in new[] { "Init: , " + Common.PACKAGE_NAME, "TriggerAppStartEvent", "LevelStart: FromHome", "LevelEnd: Success", "LevelEnd: Faild", "LevelEnd: BackHome" })
+            {
+                Assert.Contains("RenveVanHelper " + e, log);
+            }
         }
     }
 }

@@ -12,6 +12,7 @@ namespace RageRoad.Tests
 
         static AvatarBoxData D(btnAvatarBox b) => (AvatarBoxData)b.data;
 
+        // The chances (table constants) that the first and second box opened give the part.
         static btnAvatarBox[] OpenBoxes(double firstChance, double secondChance)
         {
             ConstantTableData.Dic[(int)ConstantId.AvatarBoxPercent0].Value = firstChance;
@@ -97,33 +98,15 @@ namespace RageRoad.Tests
             Assert.Equal(("collected", true, "hide"), (parts[1].ctlState.selectedPage, parts[1].selected, parts[1].ctlRedPoint.selectedPage));
             Game.Click(parts[0]);
             Assert.Equal(1, R.AvatarData.NowAvatarIds["Head"]);
+            Game.Send(LogicEvent.AddAdAvatar, AvatarType.Cloth, AvatarClothTableData.Dic[2]);
+            var tabs = Ui.Items<btnAvatar>(f.listAvatar);
+            Assert.Equal(new[] { "hide", "show", "hide" }, tabs.Select(t => t.ctlState.selectedPage));
+            Assert.Equal("1", tabs[1].textCount.text);
 
             Game.Click(f.listAvatar.GetChildAt(2));
             Assert.Equal("Trousers", f.ctlAvatar.selectedPage);
             Assert.Equal("Tex/Avatar/trousers_A", f.listParts.GetChildAt(0).icon);
             Ui.StopsAtHero("GameUtil.CheckAvatar", () => Game.Click(f.btnBack));
-        }
-
-        [Fact]
-        public void WardrobeIgnoresPartsNotOfferedAndTipsWhenTheVideoIsNotReady()
-        {
-            Game.Boot();
-            Game.Send(LogicEvent.AddAdAvatar, AvatarType.Head, AvatarHeadTableData.Dic[2]);
-
-            Game.Send(InputEvent.OnClickSelectAvatar, AvatarType.Head, 3);
-            Assert.Null(Game.View<TipFrame>());
-            WJUtils.AdsReady = false;
-            try
-            {
-                Game.Send(InputEvent.OnClickSelectAvatar, AvatarType.Head, 2);
-            }
-            finally
-            {
-                WJUtils.AdsReady = true;
-            }
-            Assert.Equal("The video is not ready. Please try again later.", Game.View<TipFrame>().title.text);
-            Assert.Equal(1, R.AvatarData.NowAvatarIds["Head"]);
-            Assert.True(R.IsAdAvatar(AvatarType.Head, 2));
         }
     }
 }

@@ -72,6 +72,8 @@ namespace RageRoad.Tests
             Assert.NotNull(Game.View<GunsFrame>());
             Game.Click(f.btnSetting);
             Assert.NotNull(Game.View<SettingFrame>());
+            Ui.StopsAtHero("AvatarView.OnCreated", () => Game.Click(f.btnLook));
+            Ui.StopsAtHero("FightState.OnClickPlay", () => Game.Click(f.btnPlay));
         }
 
         [Fact]
