@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using EvtaLio.Framework;
 using EvtaLio.RageRoad;
@@ -12,22 +11,6 @@ namespace RageRoad.Tests
 {
     public class AdsTests
     {
-        static string Logged(Action act)
-        {
-            TextWriter old = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try
-            {
-                act();
-            }
-            finally
-            {
-                Console.SetOut(old);
-            }
-            return log.ToString();
-        }
-
         [Fact]
         public void RewardedAdForTheGunShopAdGunGivesAndSavesTheGunAndRefreshesTheShop()
         {
@@ -36,13 +19,11 @@ namespace RageRoad.Tests
             GunData guns = RecordMgr.Instance.GunData;
             guns.GunIds.Add(4);
             guns.NowGunId = 4;
-            Input.PressKey(KeyCode.Tab);
-            Game.Run(Game.Step);
-            Game.Click(Game.View<GmFrame>().btnGunShop);
+            Game.Click(Game.OpenGm().btnGunShop);
             var rifle = (btnShop)Game.View<GunShopFrame>().listGuns.GetChildAt(2);
             Assert.Equal("ad", rifle.ctlState.selectedPage);
 
-            string log = Logged(() => Game.Click(rifle));
+            string log = Game.Logged(() => Game.Click(rifle));
 
             Assert.Contains(3, guns.NewGunIds);
             Assert.Contains("\"GunIds\":[1,4,3]", PlayerPrefs.GetString(GunData.RecordLabel));
@@ -65,20 +46,20 @@ namespace RageRoad.Tests
             EventSys.Instance.AddHandler(LogicEvent.GunShopQuitAdClosed, (p1, p2) => closed++);
             Action quitShop = () => Game.Send(LogicEvent.SDKShowInterstitialAdView, InterstitialType.ClickGunShopQuit);
 
-            string log = Logged(quitShop);
+            string log = Game.Logged(quitShop);
             Assert.Contains("TrackADS: interstitial, 3, 7, Cooldown", log);
             Assert.DoesNotContain("CallAction_Void: 31", log);
 
             LastInterstitialSecondsAgo(21);
-            Assert.Contains("Cooldown", Logged(quitShop));
+            Assert.Contains("Cooldown", Game.Logged(quitShop));
 
             LastInterstitialSecondsAgo(23);
-            log = Logged(quitShop);
+            log = Game.Logged(quitShop);
             Assert.Contains("CallAction_Void: 31", log);
             Assert.Contains("TrackADS: interstitial, 1, 7, None", log);
             Assert.Contains("TrackADS: interstitial, 2, 7, None", log);
 
-            Assert.Contains("Cooldown", Logged(quitShop));
+            Assert.Contains("Cooldown", Game.Logged(quitShop));
             Assert.Equal(4, closed);
         }
 
@@ -90,12 +71,12 @@ namespace RageRoad.Tests
             try
             {
                 WJUtils.AdsReady = false;
-                Assert.Contains("TrackADS: rewardedVideo, 3, 4, NotReady", Logged(ad));
+                Assert.Contains("TrackADS: rewardedVideo, 3, 4, NotReady", Game.Logged(ad));
                 Assert.Equal("The video is not ready. Please try again later.", Game.View<TipFrame>().title.text);
 
                 WJUtils.AdsReady = true;
                 Application.internetReachability = NetworkReachability.NotReachable;
-                Assert.Contains("TrackADS: rewardedVideo, 3, 4, NetworkNotReachable", Logged(ad));
+                Assert.Contains("TrackADS: rewardedVideo, 3, 4, NetworkNotReachable", Game.Logged(ad));
                 Assert.Equal("No network. Please try again later.", Game.View<TipFrame>().title.text);
             }
             finally
@@ -142,7 +123,7 @@ namespace RageRoad.Tests
         [Fact]
         public void AnalyticsStartsWithTheAppAndTracksLevelStartAndEachLevelEnd()
         {
-            string log = Logged(() =>
+            string log = Game.Logged(() =>
             {
                 Game.Boot();
                 Game.Send(LogicEvent.SDKStartFight);

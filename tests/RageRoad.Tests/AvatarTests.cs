@@ -17,7 +17,7 @@ namespace RageRoad.Tests
         {
             ConstantTableData.Dic[(int)ConstantId.AvatarBoxPercent0].Value = firstChance;
             ConstantTableData.Dic[(int)ConstantId.AvatarBoxPercent1].Value = secondChance;
-            Game.Click(Ui.OpenGm().btnAvatarBox);
+            Game.Click(Game.OpenGm().btnAvatarBox);
             return Ui.Items<btnAvatarBox>(Game.View<AvatarBoxFrame>().listBoxes);
         }
 
@@ -69,7 +69,7 @@ namespace RageRoad.Tests
             Assert.Equal(175, R.GamerData.Golds);
             Game.Click(Game.View<AvatarBoxFrame>().btnBack);
 
-            var gm = Ui.OpenGm();
+            var gm = Game.OpenGm();
             Game.Click(gm.btnHead);
             Game.Click(gm.btnCloth);
             Game.Click(gm.btnTrousers);

@@ -146,9 +146,7 @@ namespace RageRoad.Tests
             FrameworkConstants.AssetBundlePath = dir + "/";
             try
             {
-                Input.PressKey(KeyCode.Tab);
-                Game.Run(Game.Step);
-                GmFrame gm = Game.View<GmFrame>();
+                GmFrame gm = Game.OpenGm();
                 Game.Click(gm.btnChangeABType);
                 Assert.Equal("B", gm.ctlABType.selectedPage);
                 ConfigDataMgr.Instance.Load<TextTableData>();

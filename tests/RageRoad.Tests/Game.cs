@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using EvtaLio.Framework;
 using EvtaLio.RageRoad;
+using EvtaLio.RageRoad.UI.MainMenu;
 using FairyGUI;
 using UnityEngine;
 using Xunit;
@@ -61,6 +62,29 @@ namespace RageRoad.Tests
                 }
             }
             return null;
+        }
+
+        public static GmFrame OpenGm()
+        {
+            UnityEngine.Input.PressKey(KeyCode.Tab);
+            Run(Step);
+            return View<GmFrame>();
+        }
+
+        public static string Logged(Action a)
+        {
+            TextWriter old = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                a();
+            }
+            finally
+            {
+                Console.SetOut(old);
+            }
+            return log.ToString();
         }
 
         public static void Click(GObject obj)

@@ -13,7 +13,7 @@ namespace RageRoad.Tests
         public void GmPanelOpensWithTabAndItsRecordButtonsChangeTheRecords()
         {
             Game.Boot();
-            var gm = Ui.OpenGm();
+            var gm = Game.OpenGm();
 
             Game.Click(gm.btnCoins);
             Game.Click(gm.btnDiamonds);
@@ -44,10 +44,10 @@ namespace RageRoad.Tests
         public void GmChangeStageMovesToAKnownStageAndTipsOnAnUnknownOne()
         {
             Game.Boot();
-            var gm = Ui.OpenGm();
+            var gm = Game.OpenGm();
 
             gm.numStage.text = "5";
-            string log = Ui.Logged(() =>
+            string log = Game.Logged(() =>
             {
                 Game.Click(gm.btnSkipStage);
                 Game.Run(Game.Step);
@@ -68,22 +68,22 @@ namespace RageRoad.Tests
         public void GmOpensShopsAndTheStageBoxWhileWinAndLoseNeedTheHero()
         {
             Game.Boot();
-            Game.Click(Ui.OpenGm().btnGunShop);
+            Game.Click(Game.OpenGm().btnGunShop);
             Assert.Null(Game.View<GmFrame>());
             Assert.NotNull(Game.View<GunShopFrame>());
-            Game.Click(Ui.OpenGm().btnStageBox);
+            Game.Click(Game.OpenGm().btnStageBox);
             Assert.NotNull(Game.View<BoxRewardFrame>());
             Assert.Equal(100, R.StageData.StageBoxProgress);
 
-            Ui.StopsAtHero("FightState.OnHeroStopFire", () => Game.Click(Ui.OpenGm().btnWin));
-            Ui.StopsAtHero("FightState.OnBulletCollideWithHero", () => Game.Click(Ui.OpenGm().btnLose));
+            Ui.StopsAtHero("FightState.OnHeroStopFire", () => Game.Click(Game.OpenGm().btnWin));
+            Ui.StopsAtHero("FightState.OnBulletCollideWithHero", () => Game.Click(Game.OpenGm().btnLose));
         }
 
         [Fact]
         public void GmAbGroupSwitchesAndIsKeptByTheNextStart()
         {
             Game.Boot();
-            var gm = Ui.OpenGm();
+            var gm = Game.OpenGm();
             Assert.Equal("A", gm.ctlABType.selectedPage);
 
             Game.Click(gm.btnChangeABType);
@@ -93,7 +93,7 @@ namespace RageRoad.Tests
             Game.Run(Game.Step);
             Game.Click(Game.View<QuitFrame>().btnHome);
             Game.Boot(freshData: false);
-            Assert.Equal("B", Ui.OpenGm().ctlABType.selectedPage);
+            Assert.Equal("B", Game.OpenGm().ctlABType.selectedPage);
             Game.Click(Game.View<GmFrame>().btnChangeABType);
             Assert.False(ABTestMgr.Instance.IsOpenNewGameOverFlowPath());
         }

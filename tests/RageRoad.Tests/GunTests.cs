@@ -12,7 +12,7 @@ namespace RageRoad.Tests
 
         static btnShop[] OpenShop()
         {
-            Game.Click(Ui.OpenGm().btnGunShop);
+            Game.Click(Game.OpenGm().btnGunShop);
             return Ui.Items<btnShop>(Game.View<GunShopFrame>().listGuns);
         }
 
@@ -61,7 +61,7 @@ namespace RageRoad.Tests
 
             Game.Click(Game.View<GunShopFrame>().btnBack);
             Assert.Null(Game.View<GunShopFrame>());
-            Game.Click(Ui.OpenGm().btnGunShop);
+            Game.Click(Game.OpenGm().btnGunShop);
             Assert.Null(Game.View<GunShopFrame>());
         }
 

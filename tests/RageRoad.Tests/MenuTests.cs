@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using EvtaLio.Framework;
 using EvtaLio.RageRoad;
@@ -25,23 +24,7 @@ namespace RageRoad.Tests
             return Game.View<MainMenuFrame>();
         }
 
-        public static GmFrame OpenGm()
-        {
-            UnityEngine.Input.PressKey(KeyCode.Tab);
-            Game.Run(Game.Step);
-            return Game.View<GmFrame>();
-        }
-
         public static T[] Items<T>(GList list) => Enumerable.Range(0, list.numChildren).Select(i => (T)(object)list.GetChildAt(i)).ToArray();
-
-        public static string Logged(Action a)
-        {
-            var old = Console.Out;
-            var sw = new StringWriter();
-            Console.SetOut(sw);
-            try { a(); } finally { Console.SetOut(old); }
-            return sw.ToString();
-        }
 
         // Where the code first needs the hero (a prefab of the 3D world) the job stops with a NullReferenceException.
         public static void StopsAtHero(string where, Action a) => Assert.Contains(where, Assert.Throws<NullReferenceException>(a).StackTrace.Split('\n')[0]);
@@ -110,7 +93,7 @@ namespace RageRoad.Tests
             Game.Boot();
             var f = Ui.ShowMainMenu();
 
-            Assert.Contains("WJUtils CallAction_Void: 7000", Ui.Logged(() => Game.Click(f.btnMore)));
+            Assert.Contains("WJUtils CallAction_Void: 7000", Game.Logged(() => Game.Click(f.btnMore)));
         }
 
         [Fact]
@@ -133,7 +116,7 @@ namespace RageRoad.Tests
                 Assert.Equal(Vector3.one, go.transform.localScale);
                 Assert.Equal("300", rate.jiangliNum.text);
 
-                Assert.Contains("market://", Ui.Logged(() => rate.open.onClick.Invoke()));
+                Assert.Contains("market://", Game.Logged(() => rate.open.onClick.Invoke()));
                 Away(rate, 3);
                 Assert.Equal(0, RecordMgr.Instance.GamerData.Golds);
                 Away(rate, 10);
@@ -172,7 +155,7 @@ namespace RageRoad.Tests
             Assert.True(Physics.autoSimulation);
             UnityEngine.Input.PressKey(KeyCode.Escape);
             Game.Run(Game.Step);
-            Assert.Contains("Application.Quit", Ui.Logged(() => Game.Click(q.btnHome)));
+            Assert.Contains("Application.Quit", Game.Logged(() => Game.Click(q.btnHome)));
         }
 
         [Fact]

@@ -32,9 +32,7 @@ namespace RageRoad.Tests
             Assert.Equal(2, r.StageData.NowStageId);
             Assert.Equal(2, RenveVanHelperInterface.GetPlayingLevelID());
 
-            Input.PressKey(KeyCode.Tab);
-            Game.Run(Game.Step);
-            Game.Click(Game.View<GmFrame>().btnClear);
+            Game.Click(Game.OpenGm().btnClear);
             Assert.Equal("0", Game.View<TopFrame>().gold.numGold.text);
             Game.Boot(freshData: false);
 

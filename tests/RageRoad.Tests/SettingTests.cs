@@ -50,12 +50,12 @@ namespace RageRoad.Tests
             Game.Boot();
             var p = OpenSettings();
 
-            Assert.DoesNotContain("FairyGUI: sound", Ui.Logged(() => Game.Click(p.btnSound)));
-            Assert.Contains("FairyGUI: sound", Ui.Logged(() => Game.Click(p.btnSound)));
+            Assert.DoesNotContain("FairyGUI: sound", Game.Logged(() => Game.Click(p.btnSound)));
+            Assert.Contains("FairyGUI: sound", Game.Logged(() => Game.Click(p.btnSound)));
             Game.Click(p.btnSound);
             Game.Boot(freshData: false);
             OpenSettings();
-            Assert.DoesNotContain("FairyGUI: sound", Ui.Logged(() => Game.Send(LogicEvent.PlayUiButtonSound)));
+            Assert.DoesNotContain("FairyGUI: sound", Game.Logged(() => Game.Send(LogicEvent.PlayUiButtonSound)));
         }
 
         [Fact]
