@@ -141,20 +141,35 @@ namespace RageRoad.Tests
             rate.OnApplicationPause(false);
         }
 
-        [Fact]
-        public void BackKeyOpensTheQuitDialogWhichResumesOrQuits()
+        static void Back()
         {
-            Game.Boot();
-            Game.Send(InputEvent.FightPause, false);
             UnityEngine.Input.PressKey(KeyCode.Escape);
             Game.Run(Game.Step);
+        }
+
+        [Fact]
+        public void BackKeyPausesTheFightUnderTheQuitDialogWhichResumesOrQuits()
+        {
+            Game.Boot();
+            Back();
             var q = Game.View<QuitFrame>();
+            float t = TimerSys.Instance.time;
+            Back();
+            Game.Run(1f);
+            Assert.Equal(t, TimerSys.Instance.time);
+            Assert.False(Physics.autoSimulation);
 
             Game.Click(q.btnResume);
             Assert.False(q.visible);
             Assert.True(Physics.autoSimulation);
-            UnityEngine.Input.PressKey(KeyCode.Escape);
-            Game.Run(Game.Step);
+            Game.Run(1f);
+            Assert.True(TimerSys.Instance.time > t + 0.9f);
+            Game.Send(InputEvent.FightPause, false);
+            t = TimerSys.Instance.time;
+            Game.Run(1f);
+            Assert.Equal(t, TimerSys.Instance.time);
+            Game.Send(InputEvent.FightPauseResume);
+            Back();
             Assert.Contains("Application.Quit", Game.Logged(() => Game.Click(q.btnHome)));
         }
 

@@ -1449,8 +1449,9 @@ namespace EvtaLio.RageRoad
             {
                 EventSys.Instance.SendEvent (InputEvent.ClickGm);   
             }
-            if (Input.GetKeyDown (KeyCode.Escape))
+            if (Input.GetKeyDown (KeyCode.Escape) && !ViewSys.Instance.IsViewShowing (ViewType.Quit))
             {
+                EventSys.Instance.SendEvent (InputEvent.FightPause, false, null);
                 EventSys.Instance.SendEvent (ViewEvent.ShowQuitView);
             }
             EventSys.Instance.SendEvent (LogicEvent.RefreshHeroRot);
