@@ -1,5 +1,7 @@
 // The host's part: what Unity does when it loads the first scene, whose object carries MainEntry, and drives
-// its frames. Between frames it takes typed lines: click <path>, key <KeyCode>, wait <seconds>, show, quit.
+// its frames. Between frames it takes typed lines: click <path>, type <path> <text>, key <KeyCode>,
+// wait <seconds>, show, quit. The run ends on quit, at the end of input or after a frame that called
+// Application.Quit; PlayerPrefs are saved then, as the engine saves them when the player quits.
 using System;
 using EvtaLio.RageRoad;
 using FairyGUI;
@@ -14,14 +16,12 @@ public static class Program
         new GameObject("Main").AddComponent<MainEntry>();
         Run(1f);
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
             string[] words = line.Trim().Split(' ', 2);
             string arg = words.Length > 1 ? words[1].Trim() : "";
             switch (words[0])
             {
-                case "quit":
-                    return;
                 case "show":
                     Console.WriteLine(GRoot.inst.Print());
                     break;
@@ -32,11 +32,23 @@ public static class Program
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
                     Run(Step);
                     break;
+                case "type":
+                    string[] input = arg.Split(' ', 2);
+                    GObject field = Reach(input[0]);
+                    if (field is GTextInput)
+                    {
+                        field.text = input.Length > 1 ? input[1] : "";
+                        Run(Step);
+                    }
+                    else if (field != null)
+                    {
+                        Console.WriteLine("not a text input: " + input[0]);
+                    }
+                    break;
                 case "click":
-                    GObject obj = Find(arg);
+                    GObject obj = Reach(arg);
                     if (obj == null)
                     {
-                        Console.WriteLine("no visible object at " + arg);
                         break;
                     }
                     try
@@ -55,21 +67,43 @@ public static class Program
                 case "":
                     break;
                 default:
-                    Console.WriteLine("commands: click <path>, key <KeyCode>, wait <seconds>, show, quit");
+                    Console.WriteLine("commands: click <path>, type <path> <text>, key <KeyCode>, wait <seconds>, show, quit");
                     break;
             }
         }
+        PlayerPrefs.Save();
     }
 
     static void Run(float seconds)
     {
-        for (float t = 0; t < seconds; t += Step)
+        for (float t = 0; t < seconds && !EngineLoop.quitRequested; t += Step)
         {
             EngineLoop.Frame(Step);
         }
     }
 
-    // A path names objects from GRoot down, by name (or, for a view's root, by its class name).
+    // What a touch reaches: a visible object whose parents, and itself, are all touchable.
+    static GObject Reach(string path)
+    {
+        GObject obj = Find(path);
+        if (obj == null)
+        {
+            Console.WriteLine("no visible object at " + path);
+            return null;
+        }
+        for (GObject o = obj; o != null; o = o.parent)
+        {
+            if (!o.touchable)
+            {
+                Console.WriteLine("not touchable: " + path);
+                return null;
+            }
+        }
+        return obj;
+    }
+
+    // A path names objects from GRoot down, by name (or, for a view's root, by its class name); a number picks
+    // the child at that index, as among a list's items.
     static GObject Find(string path)
     {
         GComponent com = GRoot.inst;
@@ -80,7 +114,7 @@ public static class Program
             for (int i = com == null ? 0 : com.numChildren - 1; i >= 0; i--)
             {
                 GObject child = com.GetChildAt(i);
-                if (child.visible && (child.name == name || child.GetType().Name == name))
+                if (child.visible && (child.name == name || child.GetType().Name == name || name == i.ToString()))
                 {
                     found = child;
                     break;

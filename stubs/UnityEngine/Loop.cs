@@ -15,6 +15,9 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         static float _fixedTime;
 
+        // Set by Application.Quit: the host ends the run after this frame.
+        public static bool quitRequested { get; internal set; }
+
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -54,6 +57,7 @@ namespace UnityEngine
             _coroutines.Clear();
             _destroy.Clear();
             _fixedTime = 0;
+            quitRequested = false;
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Drop();

@@ -31,11 +31,14 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version => "1.0";
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        // RAGEROAD_NETWORK=none starts a run with no network.
+        public static NetworkReachability internetReachability = Environment.GetEnvironmentVariable("RAGEROAD_NETWORK") == "none"
+            ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void Quit()
         {
             PlayerPrefs.Save();
             Debug.Log("Application.Quit");
+            EngineLoop.quitRequested = true;
         }
     }
 

@@ -10,7 +10,8 @@ public static class WJUtils
         LevelComplete
     }
 
-    public static bool AdsReady = true;
+    // RAGEROAD_ADS_READY=0 starts a run with no ad ready.
+    public static bool AdsReady = Environment.GetEnvironmentVariable("RAGEROAD_ADS_READY") != "0";
     public static readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
 
     static readonly HashSet<string> _unlocked = new HashSet<string>();
