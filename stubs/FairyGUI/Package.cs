@@ -94,7 +94,7 @@ namespace FairyGUI
             TextAsset asset = Resources.Load<TextAsset>(assetPath + "_fui");
             if (asset == null)
             {
-                throw new Exception("FairyGUI: Cannot load ui package in '" + assetPath + "'");
+                throw new Exception("FairyGUI: no package description at '" + assetPath + "'");
             }
             XML xml = new XML(asset.text);
             string id = xml.GetAttribute("id");
@@ -117,7 +117,7 @@ namespace FairyGUI
             }
             if (item == null)
             {
-                Debug.LogError("FairyGUI: resource not found - " + resName + " in " + pkgName);
+                Debug.LogError("FairyGUI: package " + pkgName + " holds no " + resName);
                 return null;
             }
             return pkg.Create(item);
@@ -133,7 +133,7 @@ namespace FairyGUI
             }
             if (item == null)
             {
-                Debug.LogError("FairyGUI: resource not found - " + url);
+                Debug.LogError("FairyGUI: nothing is at " + url);
                 return null;
             }
             return pkg.Create(item);

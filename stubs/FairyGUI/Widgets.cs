@@ -47,11 +47,8 @@ namespace FairyGUI
 
     public class GGraph : GObject
     {
-        private GoWrapper _nativeObject;
-
         public void SetNativeObject(GoWrapper obj)
         {
-            _nativeObject = obj;
         }
     }
 

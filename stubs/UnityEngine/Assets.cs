@@ -53,7 +53,7 @@ namespace UnityEngine
         public static AssetBundle LoadFromFile(string path)
         {
             if (Directory.Exists(path)) return new AssetBundle { _folder = path, name = Path.GetFileName(path) };
-            Debug.LogError($"Unable to open archive file: {path}");
+            Debug.LogError($"There is no asset bundle at {path}.");
             return null;
         }
 

@@ -54,7 +54,7 @@ namespace UnityEngine
         public ContactPoint[] contacts;
     }
 
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Impulse }
 
     public class Rigidbody : Component
     {
@@ -94,14 +94,8 @@ namespace UnityEngine
 
     public static class LayerMask
     {
-        static readonly string[] _builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-                if (Array.IndexOf(_builtIn, n) is int i && i >= 0) mask |= 1 << i;
-            return mask;
-        }
+        // No layer is named in this build (and Raycast has no physics), so a name gives no bit.
+        public static int GetMask(params string[] layerNames) => 0;
     }
 
     public static class Screen
@@ -156,11 +150,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        readonly HashSet<string> _triggers = new HashSet<string>();
-        public void SetFloat(string name, float value) => _floats[name] = value;
-        public void SetTrigger(string name) => _triggers.Add(name);
-        public void ResetTrigger(string name) => _triggers.Remove(name);
+        public void SetFloat(string name, float value) { }
+        public void SetTrigger(string name) { }
+        public void ResetTrigger(string name) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default;
     }
 

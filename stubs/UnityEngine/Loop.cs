@@ -242,12 +242,9 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -297,7 +294,7 @@ namespace UnityEngine
                     return;
                 }
                 _wait = e.Current;
-                if (_wait is IEnumerator n && _wait is not CustomYieldInstruction) _stack.Push(n);
+                if (_wait is IEnumerator n) _stack.Push(n);
                 else
                 {
                     if (_wait is WaitForSeconds w) _until = Time.time + w._seconds;

@@ -14,14 +14,9 @@ namespace UnityEngine
         public static void LogException(Exception e) => LogError($"{e.GetType().Name}: {e.Message} {e.StackTrace?.Split('\n')[0].Trim()}");
     }
 
-    public enum RuntimePlatform
-    {
-        Android = 11
-    }
-
     public enum NetworkReachability
     {
-        NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork
+        NotReachable, ReachableViaLocalAreaNetwork
     }
 
     public static class Application
@@ -29,7 +24,6 @@ namespace UnityEngine
         public static string persistentDataPath => Environment.GetEnvironmentVariable("RAGEROAD_DATA") ?? Path.Combine(AppContext.BaseDirectory, "PersistentData");
         public static string streamingAssetsPath => AppContext.BaseDirectory + "/StreamingAssets";
         public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version => "1.0";
         // RAGEROAD_NETWORK=none starts a run with no network.
         public static NetworkReachability internetReachability = Environment.GetEnvironmentVariable("RAGEROAD_NETWORK") == "none"

@@ -1,10 +1,9 @@
-// Stand-in for UnityEngine.SceneManagement: no scene is in this build, so loading one fails as in the engine.
+// Stand-in for UnityEngine.SceneManagement: no scene is in this build, so loading one fails and says so, as in the engine.
 namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; }
-        public float progress { get; }
     }
 }
 
@@ -14,7 +13,7 @@ namespace UnityEngine.SceneManagement
     {
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            Debug.LogError($"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+            Debug.LogError($"The scene '{sceneName}' is not part of this build, so it can't be loaded.");
             return null;
         }
     }

@@ -52,7 +52,7 @@ namespace RageRoad.Tests
                 Game.Click(gm.btnSkipStage);
                 Game.Run(Game.Step);
             });
-            Assert.Contains("Scene 'Chapter2' couldn't be loaded", log);
+            Assert.Contains("The scene 'Chapter2' is not part of this build", log);
             Assert.Equal((2, 5), (R.StageData.NowChapterId, R.StageData.NowStageId));
             gm.numStage.text = "99";
             Game.Click(gm.btnSkipStage);

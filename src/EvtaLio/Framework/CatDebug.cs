@@ -1,8 +1,6 @@
 /*
- * Debug switches: Enable shows the debug UI (fps, debug pages); Enabletype and the labels name the
- * log types.
+ * Debug switches: Enable shows the debug UI (fps, debug pages); Enabletype names the log types.
  */
-using System.Collections.Generic;
 
 namespace EvtaLio.Framework
 {
@@ -11,11 +9,9 @@ namespace EvtaLio.Framework
         public static bool Enable;
         public static DbgMask Enabletype;
 
-        private static Dictionary<DbgMask, string> _labels = new Dictionary<DbgMask, string>();
-
+        // Nothing here logs by type, so a label has nowhere to show.
         public static void RegistLogTypeLabel(DbgMask type, string label)
         {
-            _labels[type] = label;
         }
     }
 }

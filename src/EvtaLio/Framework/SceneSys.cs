@@ -1,6 +1,6 @@
 /*
- * Loads scenes on LogicEvent.SceneLoadStart (param0: scene name): reports the progress while the
- * load runs, then SceneLoadEnd and, as there is no preload step, AllLoadEnd. A scene that can't be
+ * Loads scenes on LogicEvent.SceneLoadStart (param0: scene name): once the load is done, sends
+ * SceneLoadEnd and, as there is no preload step, AllLoadEnd. A scene that can't be
  * loaded gives no operation, and nothing more is sent.
  */
 using System.Collections;
@@ -30,12 +30,7 @@ namespace EvtaLio.Framework
             {
                 yield break;
             }
-
-            while (!op.isDone)
-            {
-                EventSys.Instance.SendEvent(LogicEvent.SceneLoadProgressChanged, op.progress);
-                yield return null;
-            }
+            yield return op;
 
             EventSys.Instance.SendEvent(LogicEvent.SceneLoadEnd, sceneName);
             EventSys.Instance.SendEvent(LogicEvent.AllLoadEnd, sceneName);
