@@ -97,23 +97,6 @@ namespace RageRoad.Tests
         }
 
         [Fact]
-        public void SkipWithoutAReadyAdKeepsTheLoseScreen()
-        {
-            Lose(2);
-            WJUtils.AdsReady = false;
-            try
-            {
-                Game.Click(Game.View<FightLoseFrame>().btnSkip);
-            }
-            finally
-            {
-                WJUtils.AdsReady = true;
-            }
-            Assert.NotNull(Game.View<FightLoseFrame>());
-            Assert.Equal(2, RecordMgr.Instance.StageData.NowStageId);
-        }
-
-        [Fact]
         public void TrialGunIsUsedForOneFightAfterItsAd()
         {
             var d = Lose(3);

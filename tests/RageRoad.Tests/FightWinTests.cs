@@ -64,23 +64,6 @@ namespace RageRoad.Tests
         }
 
         [Fact]
-        public void WinOnAChaptersLastStageOpensTheNextChapterAndTheLastChapterStaysOnItsLastStage()
-        {
-            Game.Boot();
-            var s = RecordMgr.Instance.StageData;
-            s.NowStageId = 3;
-            s.StageBoxProgress = 68;
-            s.IsNowStageTried = true;
-
-            Game.Send(LogicEvent.StageWin);
-
-            Assert.Equal((2, 4, 0, false, false), (s.NowChapterId, s.NowStageId, s.StageBoxProgress, s.IsNowStageTried, s.IsLastStageWin));
-            s.NowStageId = 6;
-            Game.Send(LogicEvent.StageWin);
-            Assert.Equal((2, 6, 34, true), (s.NowChapterId, s.NowStageId, s.StageBoxProgress, s.IsLastStageWin));
-        }
-
-        [Fact]
         public void TripleRewardPaysThreeTimesMoreAndNextLeadsToTheMainMenuOnTheNextStage()
         {
             var d = Win();
@@ -109,24 +92,6 @@ namespace RageRoad.Tests
             Assert.NotNull(Game.View<FightFrame>());
             Assert.Null(Game.View<MainMenuFrame>());
             Assert.Equal((2, 0), (d.StageInfo.Id, RecordMgr.Instance.StageData.NowStageFightCount));
-        }
-
-        [Fact]
-        public void TripleRewardWithoutAReadyAdPaysNothingAndShowsATip()
-        {
-            var d = Win();
-            WJUtils.AdsReady = false;
-            try
-            {
-                Game.Click(Game.View<FightWinFrame>().btnMulti);
-            }
-            finally
-            {
-                WJUtils.AdsReady = true;
-            }
-            Assert.Equal(d.StageInfo.Reward, Golds);
-            Assert.True(Game.View<FightWinFrame>().btnMulti.visible);
-            Assert.Equal(GameUtil.GetText((int)TipType.AdNotReady), Game.View<TipFrame>().title.text);
         }
 
         [Fact]

@@ -24,6 +24,7 @@ namespace RageRoad.Tests
 
             RecordMgr r = RecordMgr.Instance;
             Assert.Equal(100000 + reward, r.GamerData.Golds);
+            Assert.Equal((100000 + reward).ToString(), Game.View<TopFrame>().gold.numGold.text);
             Assert.Equal(100000, r.GamerData.Diamonds);
             Assert.True(r.GmData.DisableEnemyBullet);
             Assert.False(r.SettingData.IsMusic);

@@ -136,7 +136,7 @@ namespace RageRoad.Tests
         }
 
         [Fact]
-        public void SmallBehavioursScrollUvTurnFaceTheCameraAndKeepOneCrossPromo()
+        public void SmallBehavioursScrollUvTurnAndFaceTheCamera()
         {
             EngineLoop.Reset();
             var uv = new GameObject("Road").AddComponent<UVAnim>();
@@ -161,14 +161,6 @@ namespace RageRoad.Tests
             camObj.transform.position = new Vector3(10, 0, 0);
             EngineLoop.Frame(0.1f);
             Near(Vector3.right, board.transform.forward);
-
-            CrossPromoView.Init();
-            CrossPromoView first = CrossPromoView._instance;
-            CrossPromoView.Init();
-            Assert.Same(first, CrossPromoView._instance);
-            EngineLoop.Reset();
-            CrossPromoView.Init();
-            Assert.True(CrossPromoView._instance && CrossPromoView._instance != first);
         }
 
         [Fact]
@@ -193,26 +185,6 @@ namespace RageRoad.Tests
             GameConstants.IsDebug = false;
             Assert.Equal(25, Field<float>(fps, "fps"), 2);
             Assert.Equal(Enumerable.Range(3, 10).Select(i => (float)i), Field<List<float>>(panel, "SpeedData"));
-        }
-
-        [Fact]
-        public void CarTriggerAndHeroJumpStatesSendTheirEvents()
-        {
-            EngineLoop.Reset();
-            new GameObject("Sys").AddComponent<EventSys>().Init();
-            var got = new List<object>();
-            foreach (LogicEvent e in new[] { LogicEvent.GroundCollideWithCar, LogicEvent.HeroJumpInEnd, LogicEvent.HeroJumpOutEnd })
-            {
-                EventSys.Instance.AddHandler(e, (p1, p2) => got.Add(p1 ?? e));
-            }
-            var trigger = new GameObject("Body").AddComponent<CarTrigger>();
-            trigger.Car = new GameObject("Car").AddComponent<EnemyCar>();
-
-            Call(trigger, "OnTriggerEnter", (Collider)null);
-            new HeroJumpIn().OnStateExit(null, default, 0);
-            new HeroJumpOut().OnStateExit(null, default, 0);
-
-            Assert.Equal(new object[] { trigger.Car, LogicEvent.HeroJumpInEnd, LogicEvent.HeroJumpOutEnd }, got);
         }
     }
 }

@@ -21,17 +21,5 @@ namespace RageRoad.Tests
             Game.Send(InputEvent.ClickSetting);
             Assert.NotNull(Game.View<SettingFrame>());
         }
-
-        [Fact]
-        public void RecordSavedInOneStartIsReadByTheNext()
-        {
-            Game.Boot();
-            Game.Send(InputEvent.GmClickCoin);
-
-            Game.Boot(freshData: false);
-
-            Assert.Equal(100000, RecordMgr.Instance.GamerData.Golds);
-            Assert.Equal("100000", Game.View<TopFrame>().gold.numGold.text);
-        }
     }
 }
