@@ -24,7 +24,7 @@ namespace RageRoad.Tests
         [Fact]
         public void AvatarBoxGivesAFreeBoxThenTheOthersForAVideoWithThePartSureToComeLast()
         {
-            Game.Boot();
+            var data = FightWorld.Build();
             var boxes = OpenBoxes(0, 0);
             var f = Game.View<AvatarBoxFrame>();
             Assert.All(boxes, b => Assert.Equal("freeBox", b.ctlType.selectedPage));
@@ -43,7 +43,8 @@ namespace RageRoad.Tests
             Game.Click(partBox);
             Assert.Equal(("coin", 175), (partBox.ctlType.selectedPage, R.GamerData.Golds));
 
-            Ui.StopsAtHero("GameUtil.CheckAvatar", () => Game.Click(last));
+            FightWorld.Wear(data.Hero, type, part.Rid);
+            Game.Click(last);
             Assert.True(R.IsCollectedAvatar(type, part.Rid));
             Assert.False(R.IsAdAvatar(type, part.Rid));
             Assert.Equal(part.Rid, R.AvatarData.NowAvatarIds[type.ToString()]);
@@ -53,12 +54,13 @@ namespace RageRoad.Tests
         [Fact]
         public void APartFoundInTheFirstBoxLeavesOnlyCoinsAndNoBoxOpensWhenAllPartsAreOwned()
         {
-            Game.Boot();
+            var data = FightWorld.Build();
             var boxes = OpenBoxes(1, 1);
-            var part = boxes.Select(D).Single(d => d.BoxType == BoxType.Avatar).AvatarConfig;
+            var (type, part) = boxes.Select(D).Where(d => d.BoxType == BoxType.Avatar).Select(d => (d.AvatarType, d.AvatarConfig)).Single();
             var first = boxes.First(b => D(b).BoxType == BoxType.Coin);
 
-            Ui.StopsAtHero("GameUtil.CheckAvatar", () => Game.Click(first));
+            FightWorld.Wear(data.Hero, type, part.Rid);
+            Game.Click(first);
             Assert.Same(part, D(first).AvatarConfig);
             Assert.True(R.IsCollectedAvatar(D(first).AvatarType, part.Rid));
             foreach (var b in boxes.Where(b => b != first))
@@ -78,35 +80,20 @@ namespace RageRoad.Tests
         }
 
         [Fact]
-        public void WardrobeListsPartsEquipsOwnedOnesAndGivesAnAdPartForAVideo()
+        public void WardrobePartClicksEquipOwnedPartsAndGiveAnAdPartForAVideo()
         {
             Game.Boot();
             Game.Send(LogicEvent.AddAdAvatar, AvatarType.Head, AvatarHeadTableData.Dic[2]);
-            Ui.StopsAtHero("AvatarView.OnCreated", () => Game.Send(InputEvent.ClickAvatars));
-            var f = Game.View<AvatarFrame>();
-            var parts = Ui.Items<btnAvatarPart>(f.listParts);
-            Assert.Equal(new[] { "Tex/Avatar/head_A", "Tex/Avatar/head_B", "Tex/Avatar/shop_question" }, parts.Select(p => p.icon));
-            Assert.Equal(new[] { "collected", "ad", "collected" }, parts.Select(p => p.ctlState.selectedPage));
-            Assert.Equal(new[] { true, true, false }, parts.Select(p => p.touchable));
-            Assert.Equal(new[] { true, false, false }, parts.Select(p => p.selected));
-            Assert.Equal("show", parts[1].ctlRedPoint.selectedPage);
 
-            Game.Click(parts[1]);
+            // The wardrobe's hero preview needs the avatar models (engine content); a part's click sends these two events.
+            Game.Send(InputEvent.OnClickSelectAvatar, AvatarType.Head, 2);
+            Game.Send(LogicEvent.RemoveNewAvatar, AvatarType.Head, 2);
             Assert.Equal(2, R.AvatarData.NowAvatarIds["Head"]);
             Assert.True(R.IsCollectedAvatar(AvatarType.Head, 2));
             Assert.Empty(R.AvatarData.AdAvatarIds["Head"]);
-            Assert.Equal(("collected", true, "hide"), (parts[1].ctlState.selectedPage, parts[1].selected, parts[1].ctlRedPoint.selectedPage));
-            Game.Click(parts[0]);
+            Assert.Empty(R.AvatarData.NewAvatarIds["Head"]);
+            Game.Send(InputEvent.OnClickSelectAvatar, AvatarType.Head, 1);
             Assert.Equal(1, R.AvatarData.NowAvatarIds["Head"]);
-            Game.Send(LogicEvent.AddAdAvatar, AvatarType.Cloth, AvatarClothTableData.Dic[2]);
-            var tabs = Ui.Items<btnAvatar>(f.listAvatar);
-            Assert.Equal(new[] { "hide", "show", "hide" }, tabs.Select(t => t.ctlState.selectedPage));
-            Assert.Equal("1", tabs[1].textCount.text);
-
-            Game.Click(f.listAvatar.GetChildAt(2));
-            Assert.Equal("Trousers", f.ctlAvatar.selectedPage);
-            Assert.Equal("Tex/Avatar/trousers_A", f.listParts.GetChildAt(0).icon);
-            Ui.StopsAtHero("GameUtil.CheckAvatar", () => Game.Click(f.btnBack));
         }
     }
 }

@@ -40,7 +40,6 @@ namespace RageRoad.Tests
             hero.TurnCurve = new AnimationCurve();
             hero.Init();
             car.FillActor(hero);
-            hero.SetGun(Gun(new GameObject("HeroGun")));
             data.Stage = stage;
             data.HeroCar = car;
             data.Hero = hero;
@@ -55,10 +54,13 @@ namespace RageRoad.Tests
             {
                 Pool("Prefabs/Actors/Enemy_" + m, 8, go => Actor<Enemy>(go).HeadColldier = go.AddComponent<Collider>());
             }
-            foreach (string m in new[] { "Pistol", "Rifle" })
+            foreach (string m in new[] { "EnemyPistol", "EnemyRifle", "Pistol", "Smg", "Rifle", "MachineGun" })
             {
-                Pool("Prefabs/Guns/Enemy" + m, 8, go => Gun(go));
+                Pool("Prefabs/Guns/" + m, 8, go => Gun(go));
             }
+            string gunPath = "Prefabs/Guns/" + data.logicHero.Gun.Data.Model;
+            hero.SetGun(PoolSys.Instance.CreateResource(gunPath).GetComponent<Gun>());
+            hero.Gun.ResPath = gunPath;
             Pool("Prefabs/EnemyHelmets/Helmet_A", 4, go =>
             {
                 var h = go.AddComponent<EnemyHelmet>();
@@ -87,6 +89,16 @@ namespace RageRoad.Tests
             Game.Send(InputEvent.ClickPlay);
             new HeroJumpIn().OnStateExit(data.Hero.Anim, default, 0);
             return data;
+        }
+
+        // The avatar models are engine content: a hero who wears the record's parts, with rid for its type, needs none when
+        // the record gives him rid.
+        public static void Wear(Hero hero, AvatarType type, int rid)
+        {
+            foreach (AvatarType t in Enum.GetValues(typeof(AvatarType)))
+            {
+                hero.SetAvatarId(t, t == type ? rid : RecordMgr.Instance.AvatarData.NowAvatarIds[t.ToString()], null);
+            }
         }
 
         static void Pool(string path, int count, Action<GameObject> build)

@@ -1,5 +1,6 @@
 using System.Linq;
 using EvtaLio.RageRoad;
+using EvtaLio.RageRoad.UI.Fight;
 using EvtaLio.RageRoad.UI.MainMenu;
 using Xunit;
 
@@ -43,7 +44,7 @@ namespace RageRoad.Tests
         [Fact]
         public void GmChangeStageMovesToAKnownStageAndTipsOnAnUnknownOne()
         {
-            Game.Boot();
+            var data = FightWorld.Build();
             var gm = Game.OpenGm();
 
             gm.numStage.text = "5";
@@ -60,12 +61,13 @@ namespace RageRoad.Tests
             Assert.Equal(5, R.StageData.NowStageId);
             // A stage of the chapter in play starts the fight at once: the hero jumps in.
             gm.numStage.text = "4";
-            Ui.StopsAtHero("FightState.OnClickPlay", () => Game.Click(gm.btnSkipStage));
-            Assert.Equal(4, R.StageData.NowStageId);
+            Game.Click(gm.btnSkipStage);
+            Assert.Equal((4, 4), (R.StageData.NowStageId, data.StageInfo.Id));
+            Assert.NotNull(Game.View<FightFrame>());
         }
 
         [Fact]
-        public void GmOpensShopsAndTheStageBoxWhileWinAndLoseNeedTheHero()
+        public void GmOpensTheGunShopAndTheStageBox()
         {
             Game.Boot();
             Game.Click(Game.OpenGm().btnGunShop);
@@ -74,9 +76,6 @@ namespace RageRoad.Tests
             Game.Click(Game.OpenGm().btnStageBox);
             Assert.NotNull(Game.View<BoxRewardFrame>());
             Assert.Equal(100, R.StageData.StageBoxProgress);
-
-            Ui.StopsAtHero("FightState.OnHeroStopFire", () => Game.Click(Game.OpenGm().btnWin));
-            Ui.StopsAtHero("FightState.OnBulletCollideWithHero", () => Game.Click(Game.OpenGm().btnLose));
         }
 
         [Fact]

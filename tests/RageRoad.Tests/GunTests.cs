@@ -19,7 +19,7 @@ namespace RageRoad.Tests
         [Fact]
         public void GunsListShowsOwnedGunsAndItsBackButtonEquipsTheLastOneLookedAt()
         {
-            Game.Boot();
+            var data = FightWorld.Build();
             Game.Send(InputEvent.ClickGuns);
             var f = Game.View<GunsFrame>();
             var items = Ui.Items<comGun>(f.listGuns);
@@ -36,22 +36,24 @@ namespace RageRoad.Tests
             Assert.DoesNotContain(3, Guns.NewGunIds);
             Assert.Equal("hide", items[2].ctlRedPoint.selectedPage);
 
-            Ui.StopsAtHero("FightState.OnHeroChangeGun", () => Game.Click(f.btnBack));
+            Game.Click(f.btnBack);
             Assert.Equal(3, Guns.NowGunId);
+            Assert.Equal(("Prefabs/Guns/Rifle", 3), (data.Hero.Gun.ResPath, data.logicHero.Gun.Data.Id));
         }
 
         [Fact]
         public void GunShopSellsForGoldAndGivesTheFirstAdGunForAVideo()
         {
-            Game.Boot();
+            var data = FightWorld.Build();
             Game.Send(InputEvent.GmClickCoin);
             var items = OpenShop();
             Assert.Equal(new[] { "300", "800", "1500" }, items.Select(i => i.title));
             Assert.Equal(new[] { "unCollected", "ad", "unCollected" }, items.Select(i => i.ctlState.selectedPage));
 
             // A better gun than the one held is put in the hero's hands.
-            Ui.StopsAtHero("FightState.OnHeroChangeGun", () => Game.Click(items[2]));
+            Game.Click(items[2]);
             Assert.Equal((98500, 4), (RecordMgr.Instance.GamerData.Golds, Guns.NowGunId));
+            Assert.Equal(("Prefabs/Guns/MachineGun", 4), (data.Hero.Gun.ResPath, data.logicHero.Gun.Data.Id));
             Assert.Equal(("collected", false), (items[2].ctlState.selectedPage, items[2].touchable));
             Game.Click(items[0]);
             Game.Click(items[1]);
@@ -68,7 +70,7 @@ namespace RageRoad.Tests
         [Fact]
         public void BuyingNeedsMoreGoldThanThePriceElseTheShopFlashes()
         {
-            Game.Boot();
+            FightWorld.Build();
             RecordMgr.Instance.GamerData.Golds = 300;
             var items = OpenShop();
             var f = Game.View<GunShopFrame>();
@@ -79,7 +81,7 @@ namespace RageRoad.Tests
             Assert.Equal(new[] { 1 }, Guns.GunIds);
 
             RecordMgr.Instance.GamerData.Golds = 301;
-            Ui.StopsAtHero("FightState.OnHeroChangeGun", () => Game.Click(items[0]));
+            Game.Click(items[0]);
             Assert.Equal(1, RecordMgr.Instance.GamerData.Golds);
         }
 

@@ -25,9 +25,6 @@ namespace RageRoad.Tests
         }
 
         public static T[] Items<T>(GList list) => Enumerable.Range(0, list.numChildren).Select(i => (T)(object)list.GetChildAt(i)).ToArray();
-
-        // Where the code first needs the hero (a prefab of the 3D world) the job stops with a NullReferenceException.
-        public static void StopsAtHero(string where, Action a) => Assert.Contains(where, Assert.Throws<NullReferenceException>(a).StackTrace.Split('\n')[0]);
     }
 
     public class MenuTests
@@ -37,7 +34,7 @@ namespace RageRoad.Tests
         [Fact]
         public void MainMenuShowsChapterStagesRedPointsAndOpensItsPanels()
         {
-            Game.Boot();
+            FightWorld.Build();
             Game.Send(InputEvent.GmClickGun);
             var f = Ui.ShowMainMenu();
 
@@ -55,8 +52,9 @@ namespace RageRoad.Tests
             Assert.NotNull(Game.View<GunsFrame>());
             Game.Click(f.btnSetting);
             Assert.NotNull(Game.View<SettingFrame>());
-            Ui.StopsAtHero("AvatarView.OnCreated", () => Game.Click(f.btnLook));
-            Ui.StopsAtHero("FightState.OnClickPlay", () => Game.Click(f.btnPlay));
+            Game.Click(f.btnPlay);
+            Assert.NotNull(Game.View<EvtaLio.RageRoad.UI.Fight.FightFrame>());
+            Assert.Null(Game.View<MainMenuFrame>());
         }
 
         [Fact]
