@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's assets and their loading: Texture, Material, AudioClip, TextAsset, Resources, AssetBundle.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -21,6 +22,11 @@ namespace UnityEngine
 
     public static class Resources
     {
+        // A prefab loaded again is the same asset, as in the engine.
+        static readonly Dictionary<string, Object> _prefabs = new Dictionary<string, Object>();
+
+        internal static void Reset() => _prefabs.Clear();
+
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
 
@@ -36,9 +42,10 @@ namespace UnityEngine
             }
             else if (type == typeof(Object) || type == typeof(GameObject))
             {
+                if (_prefabs.TryGetValue(path, out o)) return o;
                 var go = new GameObject();
                 EngineLoop._objects.Remove(go);
-                o = go;
+                o = _prefabs[path] = go;
             }
             else o = (Object)Activator.CreateInstance(type, true);
             o.name = Path.GetFileName(path);

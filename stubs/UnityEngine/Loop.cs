@@ -58,6 +58,7 @@ namespace UnityEngine
             _destroy.Clear();
             _fixedTime = 0;
             quitRequested = false;
+            Resources.Reset();
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Drop();

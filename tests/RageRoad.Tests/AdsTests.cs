@@ -11,28 +11,6 @@ namespace RageRoad.Tests
 {
     public class AdsTests
     {
-        [Fact]
-        public void RewardedAdForTheGunShopAdGunGivesAndSavesTheGunAndRefreshesTheShop()
-        {
-            Game.Boot();
-            // A player holding the machine gun: the ad rifle is no better, so the hero's gun (a prefab) is not changed.
-            GunData guns = RecordMgr.Instance.GunData;
-            guns.GunIds.Add(4);
-            guns.NowGunId = 4;
-            Game.Click(Game.OpenGm().btnGunShop);
-            var rifle = (btnShop)Game.View<GunShopFrame>().listGuns.GetChildAt(2);
-            Assert.Equal("ad", rifle.ctlState.selectedPage);
-
-            string log = Game.Logged(() => Game.Click(rifle));
-
-            Assert.Contains(3, guns.NewGunIds);
-            Assert.Contains("\"GunIds\":[1,4,3]", PlayerPrefs.GetString(GunData.RecordLabel));
-            Assert.Equal("collected", rifle.ctlState.selectedPage);
-            Assert.False(rifle.touchable);
-            Assert.Contains("TrackADS: rewardedVideo, 1, 4, None", log);
-            Assert.Contains("TrackADS: rewardedVideo, 2, 4, None", log);
-        }
-
         static void LastInterstitialSecondsAgo(int seconds)
         {
             typeof(AdsManager).GetField("s_last_show_ads_time", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.Now.AddSeconds(-seconds));

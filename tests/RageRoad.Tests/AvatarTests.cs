@@ -1,7 +1,9 @@
 using System.Linq;
+using EvtaLio.Framework;
 using EvtaLio.RageRoad;
 using EvtaLio.RageRoad.UI.Common;
 using EvtaLio.RageRoad.UI.MainMenu;
+using UnityEngine;
 using Xunit;
 
 namespace RageRoad.Tests
@@ -43,23 +45,22 @@ namespace RageRoad.Tests
             Game.Click(partBox);
             Assert.Equal(("coin", 175), (partBox.ctlType.selectedPage, R.GamerData.Golds));
 
-            FightWorld.Wear(data.Hero, type, part.Rid);
             Game.Click(last);
             Assert.True(R.IsCollectedAvatar(type, part.Rid));
             Assert.False(R.IsAdAvatar(type, part.Rid));
             Assert.Equal(part.Rid, R.AvatarData.NowAvatarIds[type.ToString()]);
+            Assert.True(data.Hero.IsAvatarId(type, part.Rid));
             Assert.Equal(175, R.GamerData.Golds);
         }
 
         [Fact]
         public void APartFoundInTheFirstBoxLeavesOnlyCoinsAndNoBoxOpensWhenAllPartsAreOwned()
         {
-            var data = FightWorld.Build();
+            FightWorld.Build();
             var boxes = OpenBoxes(1, 1);
-            var (type, part) = boxes.Select(D).Where(d => d.BoxType == BoxType.Avatar).Select(d => (d.AvatarType, d.AvatarConfig)).Single();
+            var part = boxes.Select(D).Single(d => d.BoxType == BoxType.Avatar).AvatarConfig;
             var first = boxes.First(b => D(b).BoxType == BoxType.Coin);
 
-            FightWorld.Wear(data.Hero, type, part.Rid);
             Game.Click(first);
             Assert.Same(part, D(first).AvatarConfig);
             Assert.True(R.IsCollectedAvatar(D(first).AvatarType, part.Rid));
@@ -80,20 +81,39 @@ namespace RageRoad.Tests
         }
 
         [Fact]
-        public void WardrobePartClicksEquipOwnedPartsAndGiveAnAdPartForAVideo()
+        public void WardrobeListsPartsEquipsOwnedOnesAndGivesAnAdPartForAVideo()
         {
-            Game.Boot();
+            var d = FightWorld.Build();
             Game.Send(LogicEvent.AddAdAvatar, AvatarType.Head, AvatarHeadTableData.Dic[2]);
+            Game.Send(InputEvent.ClickAvatars);
+            var f = Game.View<AvatarFrame>();
+            var parts = Ui.Items<btnAvatarPart>(f.listParts);
+            Assert.Equal(new[] { "Tex/Avatar/head_A", "Tex/Avatar/head_B", "Tex/Avatar/shop_question" }, parts.Select(p => p.icon));
+            Assert.Equal(new[] { "collected", "ad", "collected" }, parts.Select(p => p.ctlState.selectedPage));
+            Assert.Equal(new[] { true, true, false }, parts.Select(p => p.touchable));
+            Assert.Equal(new[] { true, false, false }, parts.Select(p => p.selected));
+            Assert.Equal("show", parts[1].ctlRedPoint.selectedPage);
 
-            // The wardrobe's hero preview needs the avatar models (engine content); a part's click sends these two events.
-            Game.Send(InputEvent.OnClickSelectAvatar, AvatarType.Head, 2);
-            Game.Send(LogicEvent.RemoveNewAvatar, AvatarType.Head, 2);
+            Game.Click(parts[1]);
             Assert.Equal(2, R.AvatarData.NowAvatarIds["Head"]);
             Assert.True(R.IsCollectedAvatar(AvatarType.Head, 2));
             Assert.Empty(R.AvatarData.AdAvatarIds["Head"]);
-            Assert.Empty(R.AvatarData.NewAvatarIds["Head"]);
-            Game.Send(InputEvent.OnClickSelectAvatar, AvatarType.Head, 1);
+            Assert.Equal(("collected", true, "hide"), (parts[1].ctlState.selectedPage, parts[1].selected, parts[1].ctlRedPoint.selectedPage));
+            Game.Click(parts[0]);
             Assert.Equal(1, R.AvatarData.NowAvatarIds["Head"]);
+            Game.Send(LogicEvent.AddAdAvatar, AvatarType.Cloth, AvatarClothTableData.Dic[2]);
+            var tabs = Ui.Items<btnAvatar>(f.listAvatar);
+            Assert.Equal(new[] { "hide", "show", "hide" }, tabs.Select(t => t.ctlState.selectedPage));
+            Assert.Equal("1", tabs[1].textCount.text);
+
+            Game.Click(f.listAvatar.GetChildAt(2));
+            Assert.Equal("Trousers", f.ctlAvatar.selectedPage);
+            Assert.Equal("Tex/Avatar/trousers_A", f.listParts.GetChildAt(0).icon);
+            Game.Click(f.btnBack);
+            Assert.Null(Game.View<AvatarFrame>());
+            // The preview hero, dressed as the record, went back to the pool; the fight hero wears the record's parts.
+            var preview = PoolSys.Instance.CreateResource("Prefabs/Actors/Hero").GetComponent<Hero>();
+            Assert.Equal((Vector3.one * 800, true, true), (preview.transform.localScale, preview.IsAvatarId(AvatarType.Head, 1), d.Hero.IsAvatarId(AvatarType.Head, 1)));
         }
     }
 }

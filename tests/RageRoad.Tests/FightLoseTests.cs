@@ -100,15 +100,6 @@ namespace RageRoad.Tests
         public void TrialGunIsUsedForOneFightAfterItsAd()
         {
             var d = Lose(3);
-            foreach (string model in new[] { "Pistol", "MachineGun" })
-            {
-                var go = PoolSys.Instance.CreateResource("Prefabs/Guns/" + model);
-                var g = go.AddComponent<Gun>();
-                g.Rigidbody = go.AddComponent<Rigidbody>();
-                g.Collider = go.AddComponent<Collider>();
-                PoolSys.Instance.Recycling("Prefabs/Guns/" + model, go);
-            }
-            d.Hero.Gun.ResPath = "Prefabs/Guns/Pistol";
 
             Game.Click(Game.View<FightLoseFrame>().btnTrial);
 

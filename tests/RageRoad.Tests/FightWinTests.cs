@@ -148,11 +148,6 @@ namespace RageRoad.Tests
             var part = (btnBoxReward)v.listRewards.GetChildAt(1);
             Assert.Equal(("coin", "+" + box.CoinCount), (coin.ctlType.selectedPage, coin.title));
             Assert.Equal(("avatar", "Tex/Avatar/" + box.Config.Icon), (part.ctlType.selectedPage, part.icon));
-            // The part's model is engine content: the hero wears it already, so dressing him needs no prefab.
-            foreach (AvatarType t in System.Enum.GetValues(typeof(AvatarType)))
-            {
-                d.Hero.SetAvatarId(t, t == box.AvatarType ? rid : a.NowAvatarIds[t.ToString()], null);
-            }
             int gold = Golds;
             Game.Click(v.btnAd);
             Assert.Equal(gold + box.CoinCount, Golds);

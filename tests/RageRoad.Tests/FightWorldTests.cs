@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using EvtaLio.Abstract;
 using EvtaLio.Framework;
 using EvtaLio.RageRoad;
 using EvtaLio.RageRoad.UI.Fight;
@@ -9,9 +10,10 @@ using Xunit;
 
 namespace RageRoad.Tests
 {
-    // The chapter scene and the car/actor/gun/bullet prefabs are engine content not written here. Build boots the game
-    // and puts in place what they hold: a camera, a Stage with one ground, the player car with the hero in it (as
-    // FightState.CreatePlayerCar fills FightData) and pooled enemy cars, actors, guns, bullets, effects and path creators.
+    // The chapter scene and the car/actor/gun/bullet/avatar prefabs are engine content not written here. Build boots the
+    // game and puts in place what they hold: a camera, a Stage with one ground, the player car with the hero in it (as
+    // FightState.CreatePlayerCar fills FightData), the avatar models and pooled heroes, enemy cars, actors, guns, bullets,
+    // effects and path creators.
     internal static class FightWorld
     {
         public static FightData Build()
@@ -35,14 +37,8 @@ namespace RageRoad.Tests
             car.gameObject.SetActive(true);
             car.Init();
             car.SetPCreator(new GameObject("Path").AddComponent<PathCreator>());
-            var hero = Actor<Hero>(new GameObject("Hero"));
-            hero.Anim2 = hero.Anim3 = hero.Anim;
-            hero.TurnCurve = new AnimationCurve();
-            hero.Init();
-            car.FillActor(hero);
             data.Stage = stage;
             data.HeroCar = car;
-            data.Hero = hero;
             data.logicHero = new LogicHero(0, RecordMgr.Instance.GetFightGunId());
 
             Pool("Prefabs/Items/PathCreator", 6, go => go.AddComponent<PathCreator>());
@@ -58,9 +54,36 @@ namespace RageRoad.Tests
             {
                 Pool("Prefabs/Guns/" + m, 8, go => Gun(go));
             }
+            // The hero prefab (also the wardrobe's preview) and the avatar models: each part a mesh named as its table row says.
+            Pool("Prefabs/Actors/Hero", 2, go =>
+            {
+                var h = Actor<Hero>(go);
+                h.PrefabPath = "Prefabs/Actors/Hero";
+                h.Anim2 = h.Anim3 = h.Anim;
+                h.TurnCurve = new AnimationCurve();
+                h.AvatarRoot = h.AvatarRoot2 = go.transform;
+                h.AvatarHead = At(go.transform, Vector3.zero).gameObject.AddComponent<SkinnedMeshRenderer>();
+                h.AvatarCloth = At(go.transform, Vector3.zero).gameObject.AddComponent<SkinnedMeshRenderer>();
+                h.AvatarTrousers = At(go.transform, Vector3.zero).gameObject.AddComponent<SkinnedMeshRenderer>();
+            });
+            foreach (AvatarType t in Enum.GetValues(typeof(AvatarType)))
+            {
+                foreach (IAvatarPart p in GameUtil.GetAvatarDataArr(t))
+                {
+                    var part = new GameObject(p.Part).AddComponent<SkinnedMeshRenderer>();
+                    part.transform.parent = Resources.Load<GameObject>("Prefabs/Avatar/" + p.Model).transform;
+                    part.rootBone = part.transform;
+                }
+            }
+            // As FightState.CreatePlayerCar does.
+            var hero = PoolSys.Instance.CreateResource("Prefabs/Actors/Hero").GetComponent<Hero>();
+            hero.Init();
+            GameUtil.SetAvatar(hero, RecordMgr.Instance.AvatarData);
+            car.FillActor(hero);
             string gunPath = "Prefabs/Guns/" + data.logicHero.Gun.Data.Model;
             hero.SetGun(PoolSys.Instance.CreateResource(gunPath).GetComponent<Gun>());
             hero.Gun.ResPath = gunPath;
+            data.Hero = hero;
             Pool("Prefabs/EnemyHelmets/Helmet_A", 4, go =>
             {
                 var h = go.AddComponent<EnemyHelmet>();
@@ -89,16 +112,6 @@ namespace RageRoad.Tests
             Game.Send(InputEvent.ClickPlay);
             new HeroJumpIn().OnStateExit(data.Hero.Anim, default, 0);
             return data;
-        }
-
-        // The avatar models are engine content: a hero who wears the record's parts, with rid for its type, needs none when
-        // the record gives him rid.
-        public static void Wear(Hero hero, AvatarType type, int rid)
-        {
-            foreach (AvatarType t in Enum.GetValues(typeof(AvatarType)))
-            {
-                hero.SetAvatarId(t, t == type ? rid : RecordMgr.Instance.AvatarData.NowAvatarIds[t.ToString()], null);
-            }
         }
 
         static void Pool(string path, int count, Action<GameObject> build)

@@ -2,6 +2,7 @@ using System.Linq;
 using EvtaLio.RageRoad;
 using EvtaLio.RageRoad.UI.Common;
 using EvtaLio.RageRoad.UI.MainMenu;
+using UnityEngine;
 using Xunit;
 
 namespace RageRoad.Tests
@@ -56,10 +57,15 @@ namespace RageRoad.Tests
             Assert.Equal(("Prefabs/Guns/MachineGun", 4), (data.Hero.Gun.ResPath, data.logicHero.Gun.Data.Id));
             Assert.Equal(("collected", false), (items[2].ctlState.selectedPage, items[2].touchable));
             Game.Click(items[0]);
-            Game.Click(items[1]);
+            string log = Game.Logged(() => Game.Click(items[1]));
             Assert.Equal(98200, RecordMgr.Instance.GamerData.Golds);
             Assert.Equal(new[] { 1, 4, 2, 3 }, Guns.GunIds);
+            Assert.Contains("\"GunIds\":[1,4,2,3]", PlayerPrefs.GetString(GunData.RecordLabel));
+            Assert.Contains(3, Guns.NewGunIds);
             Assert.Equal(4, Guns.NowGunId);
+            Assert.Equal(("collected", false), (items[1].ctlState.selectedPage, items[1].touchable));
+            Assert.Contains("TrackADS: rewardedVideo, 1, 4, None", log);
+            Assert.Contains("TrackADS: rewardedVideo, 2, 4, None", log);
 
             Game.Click(Game.View<GunShopFrame>().btnBack);
             Assert.Null(Game.View<GunShopFrame>());

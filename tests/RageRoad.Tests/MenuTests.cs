@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using EvtaLio.Framework;
 using EvtaLio.RageRoad;
+using EvtaLio.RageRoad.UI.Fight;
 using EvtaLio.RageRoad.UI.MainMenu;
 using FairyGUI;
 using UnityEngine;
@@ -52,8 +53,10 @@ namespace RageRoad.Tests
             Assert.NotNull(Game.View<GunsFrame>());
             Game.Click(f.btnSetting);
             Assert.NotNull(Game.View<SettingFrame>());
+            Game.Click(f.btnLook);
+            Assert.NotNull(Game.View<AvatarFrame>());
             Game.Click(f.btnPlay);
-            Assert.NotNull(Game.View<EvtaLio.RageRoad.UI.Fight.FightFrame>());
+            Assert.NotNull(Game.View<FightFrame>());
             Assert.Null(Game.View<MainMenuFrame>());
         }
 
