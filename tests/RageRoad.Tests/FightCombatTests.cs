@@ -46,6 +46,10 @@ namespace RageRoad.Tests
             Assert.Equal(GunState.Normal, gun.State);
             Assert.Equal(8, gun.AmmoLeft);
             Assert.Equal(8, shots);
+            // The reload tip, back in its pool once shown, serves the next reload.
+            int tips = frame.panelTips.numChildren;
+            Game.Send(ViewEvent.ShowReload);
+            Assert.Equal(tips, frame.panelTips.numChildren);
         }
 
         [Fact]

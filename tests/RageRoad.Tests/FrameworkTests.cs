@@ -41,6 +41,16 @@ namespace RageRoad.Tests
             EventSys.Instance.RemoveHandler(NetEvent.CreatePlayerDatas, a);
             EventSys.Instance.SendEvent(NetEvent.CreatePlayerDatas);
             Assert.Equal(new[] { "a12", "b", "b" }, calls);
+
+            // A handler that removes itself while its event is sent lets the later ones run.
+            calls.Clear();
+            EventSys.GameEventHandler once = null;
+            once = (p1, p2) => { calls.Add("once"); EventSys.Instance.RemoveHandler(NetEvent.CreatePlayerDatas, once); };
+            EventSys.Instance.AddHandler(NetEvent.CreatePlayerDatas, once);
+            EventSys.Instance.AddHandler(NetEvent.CreatePlayerDatas, a);
+            EventSys.Instance.SendEvent(NetEvent.CreatePlayerDatas);
+            EventSys.Instance.SendEvent(NetEvent.CreatePlayerDatas);
+            Assert.Equal(new[] { "b", "once", "a", "b", "a" }, calls);
         }
 
         [Fact]
@@ -76,9 +86,12 @@ namespace RageRoad.Tests
             Assert.Equal(freeAtStop, free);
 
             float fixedStep = Time.fixedDeltaTime;
-            Game.Send(LogicEvent.TimerScale, new AnimationCurve(new Keyframe(0, 0.5f), new Keyframe(1, 0.5f)), 1f);
+            var half = new AnimationCurve(new Keyframe(0, 0.5f), new Keyframe(1, 0.5f));
+            Game.Send(LogicEvent.TimerScale, half, 1f);
             Assert.Equal(0.5f, Time.timeScale);
             Assert.Equal(fixedStep / 2, Time.fixedDeltaTime);
+            // A second slow motion during the first ends on the unscaled step too.
+            Game.Send(LogicEvent.TimerScale, half, 1f);
             Game.Run(1.1f);
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(fixedStep, Time.fixedDeltaTime);
@@ -130,6 +143,17 @@ namespace RageRoad.Tests
             ViewSys.Instance.ShowView(ViewType.Home);
             Assert.NotSame(old, low.InsObj);
             Assert.True(ViewSys.Instance.IsViewShowing(ViewType.Home));
+            Assert.Equal((3, 1), (low.Gets, high.Gets));
+
+            // Destroying the focused view hands focus down, and a destroyed view never takes it back.
+            ViewSys.Instance.ShowView(ViewType.Quit);
+            ViewSys.Instance.DestroyView(ViewType.Quit);
+            Assert.Equal((4, 2, 2), (low.Gets, high.Gets, high.Losts));
+            ViewSys.Instance.ShowView(ViewType.Quit);
+            ViewSys.Instance.DestroyView(ViewType.Home);
+            ViewSys.Instance.HideView(ViewType.Quit);
+            Assert.Equal((4, 3), (low.Gets, high.Gets));
+            Assert.False(ViewSys.Instance.IsViewShowing(ViewType.Home));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using EvtaLio.Framework;
 using EvtaLio.RageRoad;
 using UnityEngine;
@@ -43,6 +44,7 @@ namespace RageRoad.Tests
             var sorted = MathUtils.RandomSort(new List<int> { 1, 2, 3, 4, 5 });
             sorted.Sort();
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, sorted);
+            Assert.Contains(Enumerable.Range(0, 50), i => MathUtils.RandomSort(new List<int> { 1, 2, 3 })[2] != 1);
 
             const string abc = "90-01-50-98-3C-D2-4F-B0-D6-96-3F-7D-28-E1-7F-72";
             Assert.Equal(abc, MD5Utils.GetStringMd5("abc"));

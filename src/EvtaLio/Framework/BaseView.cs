@@ -68,11 +68,19 @@ namespace EvtaLio.Framework
 
         protected T CreatePoolUI<T>(string url) where T : GObject
         {
-            // Ensures a pool list exists for the url, then builds a fresh object from the package
-            // url.
+            // Ensures a pool list exists for the url, then hands out a recycled object, or builds a
+            // fresh one from the package url when none is left.
             if (!GObjPools.ContainsKey(url))
             {
                 GObjPools.Add(url, new List<GObject>());
+            }
+
+            List<GObject> _pool = GObjPools[url];
+            if (_pool.Count > 0)
+            {
+                GObject _obj = _pool[_pool.Count - 1];
+                _pool.RemoveAt(_pool.Count - 1);
+                return _obj as T;
             }
 
             return UIPackage.CreateObjectFromURL(url) as T;
@@ -93,8 +101,8 @@ namespace EvtaLio.Framework
 
         protected bool IsShowing()
         {
-            // A view that was never created counts as not showing.
-            if (InsObj == null)
+            // A view that was never created, or was destroyed, counts as not showing.
+            if (InsObj == null || InsObj.isDisposed)
             {
                 return false;
             }

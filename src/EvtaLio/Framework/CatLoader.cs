@@ -1,7 +1,7 @@
 /*
  * Loads textures for FairyGUI loaders from Unity Resources, treating the loader url as the
- * resource path. It keeps one static cache shared by every loader, so each path is loaded from
- * Resources at most once per run.
+ * resource path. It keeps one static cache shared by every loader, so each path found is loaded
+ * from Resources once per run.
  */
 using System.Collections.Generic;
 using FairyGUI;
@@ -15,11 +15,15 @@ namespace EvtaLio.Framework
 
         protected override void LoadExternal()
         {
-            // The first request for a url stores whatever Resources.Load returns, and later
-            // requests reuse that stored texture.
+            // The first request for a url stores the texture that Resources.Load finds, and later
+            // requests reuse it; a url with no texture is not stored and fails.
             if (!_res.ContainsKey(url))
             {
-                _res.Add(url, Resources.Load<Texture>(url));
+                Texture _tex = Resources.Load<Texture>(url);
+                if (_tex != null)
+                {
+                    _res.Add(url, _tex);
+                }
             }
 
             if (_res.ContainsKey(url))

@@ -138,8 +138,8 @@ namespace EvtaLio.Framework
             }
 
             // Handlers run synchronously on the sender's thread, and an exception from one stops
-            // the rest.
-            foreach (var callback in _maps[intId])
+            // the rest. A copy is walked, so a handler may add or remove handlers of this event.
+            foreach (var callback in _maps[intId].ToArray())
             {
                 callback(p1, p2);
             }

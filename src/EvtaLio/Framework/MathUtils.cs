@@ -38,9 +38,9 @@ namespace EvtaLio.Framework
 
             foreach (var _item in list)
             {
-                // Random.Range with int bounds excludes the upper bound, so the first item goes at
-                // index 0 and each later item goes before some existing entry.
-                _restList.Insert(Random.Range(0, _restList.Count), _item);
+                // Random.Range with int bounds excludes the upper bound, so Count + 1 lets each
+                // item go anywhere, the end included.
+                _restList.Insert(Random.Range(0, _restList.Count + 1), _item);
             }
 
             return _restList;

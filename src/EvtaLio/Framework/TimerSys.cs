@@ -209,7 +209,11 @@ namespace EvtaLio.Framework
             _scaleFullTime = (float) p2;
             // Unscaled time is used because Time.time itself slows down once timeScale changes.
             _scaleStartTime = Time.unscaledTime;
-            _fixedDeltaTimeRecord = Time.fixedDeltaTime;
+            // A request during a running one keeps the unscaled step that the first recorded.
+            if (!_isScale)
+            {
+                _fixedDeltaTimeRecord = Time.fixedDeltaTime;
+            }
             _isScale = true;
         }
 

@@ -121,6 +121,7 @@ namespace EvtaLio.Framework
             {
                 if (_pair.Value == null || 
                     _pair.Value.InsObj == null || 
+                    _pair.Value.InsObj.isDisposed || 
                     !_pair.Value.InsObj.visible)
                 {
                     continue;
@@ -152,9 +153,13 @@ namespace EvtaLio.Framework
             BaseView _view = _data[vType];
             if (_view != null && _view.InsObj != null)
             {
-                // The registration and focus record are kept; only the UI object is disposed,
-                // which ShowView later detects through isDisposed.
+                // The registration is kept; only the UI object is disposed, which ShowView later
+                // detects through isDisposed. A focused view hands focus on as a hidden one does.
                 _view.InsObj.Dispose();
+                if (_lastTopView == _view)
+                {
+                    CheckLostFocus(_view);
+                }
             }
         }
     }
