@@ -210,6 +210,10 @@ namespace RageRoad.Tests
 
             Assert.Equal(ActorState.Hide, data.logicHero.State);
             Assert.Equal(Vector3.forward * car.Controller.InitSpeed, car.Controller.Rb.velocity);
+            // Turned to the road's way, the car steers straight on.
+            car.transform.rotation = Quaternion.LookRotation(path.GetDirection(path.GetClosestTimeOnPath(car.transform.position) + 0.1f, EndOfPathInstruction.Stop));
+            Game.Run(Game.Step);
+            Assert.InRange(car.Controller.NowSteer, -0.5f, 0.5f);
         }
 
         [Fact]

@@ -61,6 +61,20 @@ namespace RageRoad.Tests
         }
 
         [Fact]
+        public void MainMenuStateShowsTheSavedStageAndLetsGoOfPlayWhenItLeaves()
+        {
+            FightWorld.Build();
+            Game.Send(LogicEvent.ChangeState, typeof(MainMenuState));
+            Assert.Equal("1", Game.View<MainMenuFrame>().numLv.text);
+
+            var states = new List<object>();
+            EventSys.Instance.AddHandler(LogicEvent.ChangeState, (p1, p2) => states.Add(p1));
+            Game.Send(LogicEvent.ChangeState, typeof(LoadState));
+            Game.Send(InputEvent.ClickPlay);
+            Assert.Equal(new object[] { typeof(LoadState) }, states);
+        }
+
+        [Fact]
         public void MainMenuFollowsTheStageRecordToTheLastChapterAndItsLastWin()
         {
             Game.Boot();

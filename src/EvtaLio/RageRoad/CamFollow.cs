@@ -116,7 +116,7 @@ namespace EvtaLio.RageRoad {
 
                         if(delta < FocusFullTime * 0.25f) {
                                 Quaternion toRotation;
-                                toRotation = Quaternion.LookRotation(transform.position - _focusTarget.position, Vector3.up);
+                                toRotation = Quaternion.LookRotation(_focusTarget.position - transform.position, Vector3.up);
                                 transform.rotation = Quaternion.RotateTowards(transform.rotation, toRotation, Time.deltaTime * 1);
                                 Vector3 target = Vector3.Lerp(transform.position, _focusTarget.position, 0.4f);
                                 transform.position = Vector3.Lerp(transform.position, target, Time.deltaTime * 2.5f);

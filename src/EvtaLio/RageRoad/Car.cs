@@ -80,7 +80,7 @@ namespace EvtaLio.RageRoad {
                 protected virtual void FollowPath(bool isAutoCheck) {
                         float t = PCreator.path.GetClosestTimeOnPath(transform.position);
                         Vector3 dir = PCreator.path.GetDirection(t + 0.1f, EndOfPathInstruction.Stop);
-                        float angle = Vector3.SignedAngle(transform.TransformDirection(transform.forward), dir, Vector3.up);
+                        float angle = Vector3.SignedAngle(transform.forward, dir, Vector3.up);
                         Controller.SetSteer(angle);
 
                         if(isAutoCheck) {

@@ -325,18 +325,9 @@ namespace EvtaLio.RageRoad
             data2.BoxState = BoxState.freeBox;
             datas.Add (data2);
             EventSys.Instance.SendEvent (LogicEvent.AddAdAvatar, data2.AvatarType, data2.AvatarConfig);
-            datas.Sort (CompareAvatarBox);
+            datas = MathUtils.RandomSort (datas);
             _data.AvatarBoxes = datas;
             EventSys.Instance.SendEvent (ViewEvent.ShowAvatarBoxView, datas);
-        }
-
-        private int CompareAvatarBox(AvatarBoxData a, AvatarBoxData b)
-        {
-            if (UnityEngine.Random.Range(0, 100) <= 50)
-            {
-                return -1;
-            }
-            return 1;
         }
 
         private bool IsAllAvatarCollected()

@@ -93,6 +93,8 @@ namespace EvtaLio.RageRoad
             else
             {
                 State = GunState.Reload;
+                ReloadStartTime = TimerSys.Instance.time;
+                ReloadTimeCost = UnityEngine.Random.Range((float)Data.Reload[0], (float)Data.Reload[1]) * _gunReloadScale;
             }
         }
     }

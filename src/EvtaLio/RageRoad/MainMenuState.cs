@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using EvtaLio.Framework;
@@ -16,7 +17,15 @@ namespace EvtaLio.RageRoad
         {
             base.Enter(parameter);
 
-            EventSys.Instance.SendEvent(ViewEvent.ShowMainMenu, null, null);
+            StageData stageData = RecordMgr.Instance.StageData;
+            FightData data = new FightData();
+            data.ChapterInfo = ChapterTableData.Dic[stageData.NowChapterId];
+            data.SetStageInfo(StageTableData.Dic[stageData.NowStageId]);
+            List<IRecordData> records = new List<IRecordData>();
+            records.Add(RecordMgr.Instance.GunData);
+            records.Add(RecordMgr.Instance.AvatarData);
+            records.Add(stageData);
+            EventSys.Instance.SendEvent(ViewEvent.ShowMainMenu, data, records);
 
             EventSys.Instance.AddHandler(InputEvent.ClickSetting, OnClickSetting);
             EventSys.Instance.AddHandler(InputEvent.ClickPlay, OnClickPlay);
@@ -39,6 +48,8 @@ namespace EvtaLio.RageRoad
         {
             base.Leave();
 
+            EventSys.Instance.RemoveHandler(InputEvent.ClickSetting, OnClickSetting);
+            EventSys.Instance.RemoveHandler(InputEvent.ClickPlay, OnClickPlay);
             EventSys.Instance.SendEvent(ViewEvent.HideMainMenu, null, null);
             EventSys.Instance.SendEvent(ViewEvent.HideHallView, null, null);
         }

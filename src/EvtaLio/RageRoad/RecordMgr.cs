@@ -197,10 +197,10 @@ namespace EvtaLio.RageRoad
 
             foreach (var gunData in PlayerGunTableData.Arr)
             {
-                if (!GunData.GunIds.Contains(gunData.Id))
+                if (!GunData.GunIds.Contains(gunData.GunId))
                 {
-                    GunData.GunIds.Add(gunData.Id);
-                    GunData.NewGunIds.Add(gunData.Id);
+                    GunData.GunIds.Add(gunData.GunId);
+                    GunData.NewGunIds.Add(gunData.GunId);
                 }
             }
             
@@ -450,7 +450,7 @@ namespace EvtaLio.RageRoad
 
         private void OnClickGunsDetail(object p1, object p2)
         {
-            int gunId = ((PlayerGunTableData) p1).Id;
+            int gunId = ((PlayerGunTableData) p1).GunId;
             bool isChange = false;
             if (GunData.NewGunIds.Contains(gunId))
             {
