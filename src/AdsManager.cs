@@ -141,7 +141,7 @@ public partial class AdsManager
 
         if (Application.internetReachability == NetworkReachability.NotReachable) {
             Debug.Log("网络不畅");
-            RenveVanHelper.TrackADS(AdsManager.EAdsType.interstitial.ToString(),(int)EActionType.Fail,(int)InterstitialType,RenveVanHelper.ADS_FAILED.NetworkNotReachable);
+            RenveVanHelper.TrackADS(AdsManager.EAdsType.interstitial.ToString(),(int)EActionType.Fail,(int)from,RenveVanHelper.ADS_FAILED.NetworkNotReachable);
             if (onInsertClose!=null) {
                 onInsertClose();
             }
@@ -329,7 +329,7 @@ public partial class AdsManager
                 return;
             }
 
-            RenveVanHelper.TrackADS(AdsManager.EAdsType.native.ToString(),(int)EActionType.Fail,(int)m_NativeType,RenveVanHelper.ADS_FAILED.NotReady);
+            RenveVanHelper.TrackADS(AdsManager.EAdsType.native.ToString(),(int)EActionType.Fail,(int)type,RenveVanHelper.ADS_FAILED.NotReady);
             Debug.Log("Native is not ready");
         }
     }
@@ -407,7 +407,7 @@ public partial class AdsManager
                 return;
             }
 
-            RenveVanHelper.TrackADS(AdsManager.EAdsType.showCross.ToString(),(int)EActionType.Fail,(int)m_CrossType,RenveVanHelper.ADS_FAILED.NotReady);
+            RenveVanHelper.TrackADS(AdsManager.EAdsType.showCross.ToString(),(int)EActionType.Fail,(int)type,RenveVanHelper.ADS_FAILED.NotReady);
             Debug.Log("Cross is not ready");
         }
     }

@@ -38,8 +38,9 @@ public class MD5Utils
     /// <param name="filePath">File path.</param>
     public static string GetFileMd5(string filePath)
     {
-        // Opens the existing file; the overload below closes the stream after hashing it.
-        return GetFileMd5(new FileStream(filePath, FileMode.Open));
+        // Opens the existing file for reading only, beside any writer; the overload below closes
+        // the stream after hashing it.
+        return GetFileMd5(new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
     }
 
     /// <summary>
@@ -50,9 +51,16 @@ public class MD5Utils
     public static string GetFileMd5(FileStream fs)
     {
         HashAlgorithm mD5 = new MD5CryptoServiceProvider();
-        byte[] buffer = mD5.ComputeHash(fs);
-        // Closes the caller's stream, so it cannot be reused after this call.
-        fs.Close();
-        return BitConverter.ToString(buffer);
+        try
+        {
+            byte[] buffer = mD5.ComputeHash(fs);
+            return BitConverter.ToString(buffer);
+        }
+        finally
+        {
+            // Closes the caller's stream, so it cannot be reused after this call.
+            fs.Close();
+            mD5.Clear();
+        }
     }
 }

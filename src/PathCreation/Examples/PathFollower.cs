@@ -28,6 +28,14 @@ namespace PathCreation.Examples
             }
         }
 
+        void OnDestroy()
+        {
+            if (pathCreator != null)
+            {
+                pathCreator.pathUpdated -= OnPathChanged;
+            }
+        }
+
         void Update()
         {
             if (pathCreator != null)
