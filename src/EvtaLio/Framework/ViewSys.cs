@@ -39,32 +39,32 @@ namespace EvtaLio.Framework
 
         public bool IsViewShowing(ViewType vType)
         {
-            var _viewEvent = _data[vType];
-            return _viewEvent.InsObj != null && !_viewEvent.InsObj.isDisposed && _viewEvent.InsObj.visible;
+            var _view = _data[vType];
+            return _view.InsObj != null && !_view.InsObj.isDisposed && _view.InsObj.visible;
         }
 
         public void ShowView(ViewType vType)
         {
-            var _viewEvent = _data[vType];
+            var _view = _data[vType];
             // A disposed instance is treated as missing, so a destroyed view is rebuilt on its
             // next show.
-            if (_viewEvent.InsObj != null && !_viewEvent.InsObj.isDisposed)
+            if (_view.InsObj != null && !_view.InsObj.isDisposed)
             {
-                _viewEvent.InsObj.visible = true;
-                _viewEvent.OnCreated(_viewEvent.InsObj);
-                CheckFocus(_viewEvent);
+                _view.InsObj.visible = true;
+                _view.OnCreated(_view.InsObj);
+                CheckFocus(_view);
             }
             else
             {
                 // Init runs before the component is built, so a subclass can call Prepare there to
                 // add its package first.
-                _viewEvent.Init();
-                GObject root = UIPackage.CreateObject(_viewEvent.PackageName, _viewEvent.FrameName);
+                _view.Init();
+                GObject root = UIPackage.CreateObject(_view.PackageName, _view.FrameName);
                 GRoot.inst.AddChild(root);
-                root.sortingOrder = _viewEvent.SortingOrder;
+                root.sortingOrder = _view.SortingOrder;
                 root.MakeFullScreen();
-                _viewEvent.OnCreated(root);
-                CheckFocus(_viewEvent);
+                _view.OnCreated(root);
+                CheckFocus(_view);
             }
         }
 
@@ -97,11 +97,11 @@ namespace EvtaLio.Framework
         {
             // The type must be registered, because the dictionary indexer throws
             // KeyNotFoundException for a missing key.
-            var _viewEvent = _data[vType];
-            if (_viewEvent != null && _viewEvent.InsObj != null)
+            var _view = _data[vType];
+            if (_view != null && _view.InsObj != null)
             {
-                _viewEvent.InsObj.visible = false;
-                CheckLostFocus(_viewEvent);
+                _view.InsObj.visible = false;
+                CheckLostFocus(_view);
             }
         }
 
