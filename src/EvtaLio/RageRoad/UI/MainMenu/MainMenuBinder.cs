@@ -9,12 +9,12 @@ namespace EvtaLio.RageRoad.UI.MainMenu
         {
             UIObjectFactory.SetPackageItemExtension(AdFrame.URL, typeof(AdFrame));
             UIObjectFactory.SetPackageItemExtension(GunsFrame.URL, typeof(GunsFrame));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgcbh7h", typeof(comGun));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgcbh7i", typeof(comProperty));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgcbh7j", typeof(panelGunDetail));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgfzj94", typeof(TopFrame));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgfzj97", typeof(comGold));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgfzj98", typeof(comDiamond));
+            UIObjectFactory.SetPackageItemExtension(comGun.URL, typeof(comGun));
+            UIObjectFactory.SetPackageItemExtension(comProperty.URL, typeof(comProperty));
+            UIObjectFactory.SetPackageItemExtension(panelGunDetail.URL, typeof(panelGunDetail));
+            UIObjectFactory.SetPackageItemExtension(TopFrame.URL, typeof(TopFrame));
+            UIObjectFactory.SetPackageItemExtension(comGold.URL, typeof(comGold));
+            UIObjectFactory.SetPackageItemExtension(comDiamond.URL, typeof(comDiamond));
             UIObjectFactory.SetPackageItemExtension(MainMenuFrame.URL, typeof(MainMenuFrame));
             UIObjectFactory.SetPackageItemExtension(SettingFrame.URL, typeof(SettingFrame));
             UIObjectFactory.SetPackageItemExtension(GmFrame.URL, typeof(GmFrame));
@@ -25,9 +25,9 @@ namespace EvtaLio.RageRoad.UI.MainMenu
             UIObjectFactory.SetPackageItemExtension(BoxRewardFrame.URL, typeof(BoxRewardFrame));
             UIObjectFactory.SetPackageItemExtension(HomeFrame.URL, typeof(HomeFrame));
             UIObjectFactory.SetPackageItemExtension(TipFrame.URL, typeof(TipFrame));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgwvbfc", typeof(btnMenu));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgwvbfd", typeof(comLevel));
-            UIObjectFactory.SetPackageItemExtension("ui://8aezsdjgwvbfe", typeof(panelLv));
+            UIObjectFactory.SetPackageItemExtension(btnMenu.URL, typeof(btnMenu));
+            UIObjectFactory.SetPackageItemExtension(comLevel.URL, typeof(comLevel));
+            UIObjectFactory.SetPackageItemExtension(panelLv.URL, typeof(panelLv));
         }
     }
 }
