@@ -20,13 +20,13 @@ public class MD5Utils
     /// <param name="source">Source.</param>
     public static string GetStringMd5(string source)
     {
-        HashAlgorithm mD5 = new MD5CryptoServiceProvider();
+        HashAlgorithm md5 = new MD5CryptoServiceProvider();
 
         //STR转ARRAY
         byte[] bstr = System.Text.Encoding.UTF8.GetBytes(source);
         //计算哈希值
-        byte[] hash = mD5.ComputeHash(bstr, 0, bstr.Length);
-        mD5.Clear();
+        byte[] hash = md5.ComputeHash(bstr, 0, bstr.Length);
+        md5.Clear();
         // Example: bytes 0x0A and 0xFF become "0A-FF", so a full 16-byte digest is 47 characters.
         return BitConverter.ToString(hash);
     }
@@ -50,17 +50,17 @@ public class MD5Utils
     /// <param name="fs">Fs.</param>
     public static string GetFileMd5(FileStream fs)
     {
-        HashAlgorithm mD5 = new MD5CryptoServiceProvider();
+        HashAlgorithm md5 = new MD5CryptoServiceProvider();
         try
         {
-            byte[] buffer = mD5.ComputeHash(fs);
+            byte[] buffer = md5.ComputeHash(fs);
             return BitConverter.ToString(buffer);
         }
         finally
         {
             // Closes the caller's stream, so it cannot be reused after this call.
             fs.Close();
-            mD5.Clear();
+            md5.Clear();
         }
     }
 }
