@@ -1,4 +1,4 @@
 /// <summary>
-/// Callback that takes one float parameter, named b, and returns nothing.
+/// Callback that takes one float parameter, named f, and returns nothing.
 /// </summary>
-public delegate void ED_Void_F(float b);
+public delegate void ED_Void_F(float f);
