@@ -33,21 +33,21 @@ namespace PathCreation
 
         public BezierPath(IEnumerable<Vector3> points, bool isClosed, PathSpace space)
         {
-            List<Vector3> a = points.ToList();
-            int n = a.Count;
+            List<Vector3> anchors = points.ToList();
+            int n = anchors.Count;
             _closed = isClosed;
             for (int i = 0; i < n; i++)
             {
-                Vector3 prev = a[i > 0 ? i - 1 : isClosed ? n - 1 : 0], next = a[i < n - 1 ? i + 1 : isClosed ? 0 : i];
+                Vector3 prev = anchors[i > 0 ? i - 1 : isClosed ? n - 1 : 0], next = anchors[i < n - 1 ? i + 1 : isClosed ? 0 : i];
                 Vector3 dir = (next - prev).normalized;
                 if (i > 0 || isClosed)
                 {
-                    _points.Add(a[i] - dir * Vector3.Distance(a[i], prev) / 3);
+                    _points.Add(anchors[i] - dir * Vector3.Distance(anchors[i], prev) / 3);
                 }
-                _points.Add(a[i]);
+                _points.Add(anchors[i]);
                 if (i < n - 1 || isClosed)
                 {
-                    _points.Add(a[i] + dir * Vector3.Distance(a[i], next) / 3);
+                    _points.Add(anchors[i] + dir * Vector3.Distance(anchors[i], next) / 3);
                 }
             }
             if (isClosed)
