@@ -360,13 +360,13 @@ namespace EvtaLio.RageRoad
                 if (!gunData.GunIds.Contains(gun.GunId))
                 {
                     gunDatas.Add (gun);
-                    if (gunDatas.Count >= 3)
+                    if (gunDatas.Count >= GameConstants.GunShopCount)
                     {
                         break;
                     }
                 }
             }
-            while(gunDatas.Count < 3)
+            while(gunDatas.Count < GameConstants.GunShopCount)
             {
                 gunDatas.Insert (0, gunDatas [0]);
             }

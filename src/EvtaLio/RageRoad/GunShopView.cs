@@ -71,7 +71,7 @@ namespace EvtaLio.RageRoad
             _gsFrame.btnBack.onClick.Add(OnClickBack);
             _gsFrame.listGuns.SetVirtual();
             _gsFrame.listGuns.itemRenderer = GunsRenderer;
-            _gsFrame.listGuns.numItems = 3;  //固定3把枪
+            _gsFrame.listGuns.numItems = GameConstants.GunShopCount;  //固定3把枪
         }
 
         private void GunsRenderer(int index, GObject obj)
