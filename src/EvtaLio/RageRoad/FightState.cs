@@ -1523,7 +1523,7 @@ namespace EvtaLio.RageRoad
         {
             var posAtHero = Vector3.zero;
             var delayFollow = -1;
-            if (queue == 0)
+            if (queue == (int)EnemyQueue.Normal)
             {
                 delayFollow = _data.EData.FollowPosIndex.Dequeue();
                 posAtHero = _data.HeroCar.FollowPos [delayFollow].localPosition;
