@@ -33,7 +33,7 @@ namespace EvtaLio.RageRoad
 
         public void OnEnemyCarDied()
         {
-            int newStep = Mathf.Min((int)NowStep + 1, 2);
+            int newStep = Mathf.Min((int)NowStep + 1, (int)TeachStep.finished);
             if ((int)NowStep != newStep)
             {
                 NowStep = (TeachStep)newStep;
