@@ -1532,8 +1532,8 @@ namespace EvtaLio.RageRoad
             EnemyCarTableData eCarData = EnemyCarTableData.Dic [carId];
             bool isLeftStart = UnityEngine.Random.Range (-1f, 1f) > 0f;
             var startPos = GetBirthPos (isLeftStart, queue);
-            int num = UnityEngine.Random.Range (0, eCarData.Models.Length);
-            var resPath = "Prefabs/Cars/" + eCarData.Models[num];
+            int modelIndex = UnityEngine.Random.Range (0, eCarData.Models.Length);
+            var resPath = "Prefabs/Cars/" + eCarData.Models[modelIndex];
             var enemyCar = PoolSys.Instance.CreateResource (resPath).GetComponent<EnemyCar>();
             enemyCar.SetInitPos (startPos, isLeftStart);
             enemyCar.PrefabName = resPath;
@@ -1589,8 +1589,8 @@ namespace EvtaLio.RageRoad
 
         private Enemy CreateEnemyActor(EnemyActorTableData eData, EnemyCar eCar, LogicEnemy lEnemy)
         {
-            int num = UnityEngine.Random.Range (0, eData.Models.Length);
-            var res_path = "Prefabs/Actors/"+eData.Models[num];
+            int modelIndex = UnityEngine.Random.Range (0, eData.Models.Length);
+            var res_path = "Prefabs/Actors/"+eData.Models[modelIndex];
             var enemy = PoolSys.Instance.CreateResource(res_path).GetComponent<Enemy>();
             enemy.PrefabPath = res_path;
             enemy.Uid = lEnemy.uid;
@@ -1604,8 +1604,8 @@ namespace EvtaLio.RageRoad
 
             if (eData.HelmetModels.Length != 0)
             {
-                var num2 = UnityEngine.Random.Range (0, eData.HelmetModels.Length);
-                var helmetName = eData.HelmetModels[num2];
+                var helmetIndex = UnityEngine.Random.Range (0, eData.HelmetModels.Length);
+                var helmetName = eData.HelmetModels[helmetIndex];
                 var helmet_path = "Prefabs/EnemyHelmets/" + helmetName;
                 var helmet = PoolSys.Instance.CreateResource(helmet_path);
                 helmet.GetComponent<EnemyHelmet>().Init(helmet_path);
