@@ -575,8 +575,8 @@ namespace EvtaLio.RageRoad
             {
                 return;
             }
-            var power2 = leCar.WheelBeHurt (power, wheel.WheelType);
-            wheel.Behurt (power2);
+            var hpPercent = leCar.WheelBeHurt (power, wheel.WheelType);
+            wheel.Behurt (hpPercent);
             if (leCar.State == ActorState.Dead)
             {
                 AllPassengerDied (car);
@@ -727,8 +727,8 @@ namespace EvtaLio.RageRoad
             {
                 return;
             }
-            float power2 = lEnemy.BeHurt (power);
-            enemy.BeHurt (power2);
+            float hpPercent = lEnemy.BeHurt (power);
+            enemy.BeHurt (hpPercent);
             if (lEnemy.State == ActorState.Dead)
             {
                 EnemyDied (lEnemy, enemy);
