@@ -293,8 +293,8 @@ namespace EvtaLio.RageRoad
 
         private void OnAvatarShopAdClosed(object p1, object p2)
         {
-            var isClose = (bool)p1;
-            if (isClose)
+            var isReward = (bool)p1;
+            if (isReward)
             {
                 OnOpenAvatarBox(p2, null);
             }
