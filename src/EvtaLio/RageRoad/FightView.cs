@@ -147,13 +147,13 @@ namespace EvtaLio.RageRoad
 
             Vector2 pos2 = ((p1 as Transform).position).WorldToFairyguiPos();
             _aimRecords.Add(pos2);
-            int cunt = _aimRecords.Count;
+            int count = _aimRecords.Count;
             if (_aimRecords.Count >= CalAimCount)
             {
                 Vector3 aimPos = Vector3.zero;
                 for (int i = 1; i <= CalAimCount; i++)
                 {
-                    aimPos += _aimRecords[cunt - i];
+                    aimPos += _aimRecords[count - i];
                 }
                 aimPos /= CalAimCount;
                 _fFrame.aim.position = aimPos;
