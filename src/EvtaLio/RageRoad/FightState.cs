@@ -1522,11 +1522,11 @@ namespace EvtaLio.RageRoad
         private void CreateEnemy(int carId, int[] enemyIds, int queue)
         {
             var posAtHero = Vector3.zero;
-            var delayFollow = -1;
+            var followPosIndex = -1;
             if (queue == (int)EnemyQueue.Normal)
             {
-                delayFollow = _data.EData.FollowPosIndex.Dequeue();
-                posAtHero = _data.HeroCar.FollowPos [delayFollow].localPosition;
+                followPosIndex = _data.EData.FollowPosIndex.Dequeue();
+                posAtHero = _data.HeroCar.FollowPos [followPosIndex].localPosition;
             }
             var scale = GameUtil.GetGunReloadScale (RecordMgr.Instance.StageData.NowStageFightCount);
             EnemyCarTableData eCarData = EnemyCarTableData.Dic [carId];
@@ -1549,7 +1549,7 @@ namespace EvtaLio.RageRoad
             _data.EData.EnemyCars.Add (enemyCar);
 
             var leCar = new LogicEnemyCar (eCarData.Id, eCarData.GunId);
-            leCar.FollowPosIndex = delayFollow;
+            leCar.FollowPosIndex = followPosIndex;
             leCar.Queue = queue;
             _data.EData.LogicEnemyCars.Add (leCar);
             enemyCar.Uid = leCar.uid;
