@@ -293,8 +293,8 @@ namespace EvtaLio.RageRoad
 
         private void OnAvatarShopAdClosed(object p1, object p2)
         {
-            var isClose = (bool)p1;
-            if (isClose)
+            var isReward = (bool)p1;
+            if (isReward)
             {
                 OnOpenAvatarBox(p2, null);
             }
@@ -360,13 +360,13 @@ namespace EvtaLio.RageRoad
                 if (!gunData.GunIds.Contains(gun.GunId))
                 {
                     gunDatas.Add (gun);
-                    if (gunDatas.Count >= 3)
+                    if (gunDatas.Count >= GameConstants.GunShopCount)
                     {
                         break;
                     }
                 }
             }
-            while(gunDatas.Count < 3)
+            while(gunDatas.Count < GameConstants.GunShopCount)
             {
                 gunDatas.Insert (0, gunDatas [0]);
             }
@@ -575,8 +575,8 @@ namespace EvtaLio.RageRoad
             {
                 return;
             }
-            var power2 = leCar.WheelBeHurt (power, wheel.WheelType);
-            wheel.Behurt (power2);
+            var hpPercent = leCar.WheelBeHurt (power, wheel.WheelType);
+            wheel.Behurt (hpPercent);
             if (leCar.State == ActorState.Dead)
             {
                 AllPassengerDied (car);
@@ -727,8 +727,8 @@ namespace EvtaLio.RageRoad
             {
                 return;
             }
-            float power2 = lEnemy.BeHurt (power);
-            enemy.BeHurt (power2);
+            float hpPercent = lEnemy.BeHurt (power);
+            enemy.BeHurt (hpPercent);
             if (lEnemy.State == ActorState.Dead)
             {
                 EnemyDied (lEnemy, enemy);
@@ -1522,18 +1522,18 @@ namespace EvtaLio.RageRoad
         private void CreateEnemy(int carId, int[] enemyIds, int queue)
         {
             var posAtHero = Vector3.zero;
-            var delayFollow = -1;
-            if (queue == 0)
+            var followPosIndex = -1;
+            if (queue == (int)EnemyQueue.Normal)
             {
-                delayFollow = _data.EData.FollowPosIndex.Dequeue();
-                posAtHero = _data.HeroCar.FollowPos [delayFollow].localPosition;
+                followPosIndex = _data.EData.FollowPosIndex.Dequeue();
+                posAtHero = _data.HeroCar.FollowPos [followPosIndex].localPosition;
             }
             var scale = GameUtil.GetGunReloadScale (RecordMgr.Instance.StageData.NowStageFightCount);
             EnemyCarTableData eCarData = EnemyCarTableData.Dic [carId];
             bool isLeftStart = UnityEngine.Random.Range (-1f, 1f) > 0f;
             var startPos = GetBirthPos (isLeftStart, queue);
-            int num = UnityEngine.Random.Range (0, eCarData.Models.Length);
-            var resPath = "Prefabs/Cars/" + eCarData.Models[num];
+            int modelIndex = UnityEngine.Random.Range (0, eCarData.Models.Length);
+            var resPath = "Prefabs/Cars/" + eCarData.Models[modelIndex];
             var enemyCar = PoolSys.Instance.CreateResource (resPath).GetComponent<EnemyCar>();
             enemyCar.SetInitPos (startPos, isLeftStart);
             enemyCar.PrefabName = resPath;
@@ -1549,7 +1549,7 @@ namespace EvtaLio.RageRoad
             _data.EData.EnemyCars.Add (enemyCar);
 
             var leCar = new LogicEnemyCar (eCarData.Id, eCarData.GunId);
-            leCar.FollowPosIndex = delayFollow;
+            leCar.FollowPosIndex = followPosIndex;
             leCar.Queue = queue;
             _data.EData.LogicEnemyCars.Add (leCar);
             enemyCar.Uid = leCar.uid;
@@ -1589,8 +1589,8 @@ namespace EvtaLio.RageRoad
 
         private Enemy CreateEnemyActor(EnemyActorTableData eData, EnemyCar eCar, LogicEnemy lEnemy)
         {
-            int num = UnityEngine.Random.Range (0, eData.Models.Length);
-            var res_path = "Prefabs/Actors/"+eData.Models[num];
+            int modelIndex = UnityEngine.Random.Range (0, eData.Models.Length);
+            var res_path = "Prefabs/Actors/"+eData.Models[modelIndex];
             var enemy = PoolSys.Instance.CreateResource(res_path).GetComponent<Enemy>();
             enemy.PrefabPath = res_path;
             enemy.Uid = lEnemy.uid;
@@ -1604,8 +1604,8 @@ namespace EvtaLio.RageRoad
 
             if (eData.HelmetModels.Length != 0)
             {
-                var num2 = UnityEngine.Random.Range (0, eData.HelmetModels.Length);
-                var helmetName = eData.HelmetModels[num2];
+                var helmetIndex = UnityEngine.Random.Range (0, eData.HelmetModels.Length);
+                var helmetName = eData.HelmetModels[helmetIndex];
                 var helmet_path = "Prefabs/EnemyHelmets/" + helmetName;
                 var helmet = PoolSys.Instance.CreateResource(helmet_path);
                 helmet.GetComponent<EnemyHelmet>().Init(helmet_path);
