@@ -175,9 +175,9 @@ namespace EvtaLio.RageRoad
             NowCreateIndex = 0;
             KilledCount = 0;
             _enemys = new Dictionary<int, EnemyQueueData>();
-            _enemys.Add(0, new EnemyQueueData(GameUtil.GetConstantInt(ConstantId.NormalEnemyCount)));
-            _enemys.Add(1, new EnemyQueueData(GameUtil.GetConstantInt(ConstantId.BomberEnemyCount)));
-            _enemys.Add(2, new EnemyQueueData(GameUtil.GetConstantInt(ConstantId.PlaneEnemyCount)));
+            _enemys.Add((int)EnemyQueue.Normal, new EnemyQueueData(GameUtil.GetConstantInt(ConstantId.NormalEnemyCount)));
+            _enemys.Add((int)EnemyQueue.Bomber, new EnemyQueueData(GameUtil.GetConstantInt(ConstantId.BomberEnemyCount)));
+            _enemys.Add((int)EnemyQueue.Helicopter, new EnemyQueueData(GameUtil.GetConstantInt(ConstantId.PlaneEnemyCount)));
         }
 
         /// <summary>
