@@ -76,8 +76,8 @@ namespace EvtaLio.RageRoad
 
         public override Gun GetCarGun()
         {
-            var rate = Random.Range(0, CarGuns.Count);
-            return CarGuns[rate];
+            var index = Random.Range(0, CarGuns.Count);
+            return CarGuns[index];
         }
 
         public override void Broken(CarBrokenType type)
