@@ -25,8 +25,8 @@ namespace EvtaLio.RageRoad
         protected override void OnShowRewardAdView(object p1, object p2)
         {
             base.OnShowRewardAdView(p1, p2);
-            var shtType = (AdsManagerInterface.ERewardVideoType)Enum.Parse(typeof(AdsManagerInterface.ERewardVideoType), p1.ToString());
-            AdsManagerInterface.ShowRewardAds(shtType, null, OnRewardClosed);
+            var videoType = (AdsManagerInterface.ERewardVideoType)Enum.Parse(typeof(AdsManagerInterface.ERewardVideoType), p1.ToString());
+            AdsManagerInterface.ShowRewardAds(videoType, null, OnRewardClosed);
         }
 
         private void OnRewardClosed(bool isCompletedPlayed)
@@ -38,8 +38,8 @@ namespace EvtaLio.RageRoad
         {
             base.OnShowInterstitialAdView(p1, p2);
            
-            var shtType = (AdsManagerInterface.EInterstitialType)Enum.Parse(typeof(AdsManagerInterface.EInterstitialType), p1.ToString());
-            AdsManagerInterface.ShowChartBoost(shtType, null, OnInsertClose);
+            var interstitialType = (AdsManagerInterface.EInterstitialType)Enum.Parse(typeof(AdsManagerInterface.EInterstitialType), p1.ToString());
+            AdsManagerInterface.ShowChartBoost(interstitialType, null, OnInsertClose);
         }
 
         private void OnInsertClose()
